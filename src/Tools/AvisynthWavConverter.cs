@@ -1,0 +1,6 @@
+namespace DVDSwarm.Tools
+{
+    public sealed class AvisynthWavConverter
+    {
+	}
+}
