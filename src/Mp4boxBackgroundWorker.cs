@@ -4,9 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
-using FicSprout.Bacicworx.IO;
-using FicSprout.Bacicworx.Media;
-using FicSprout.Snapzworx.Utilities;
 
 namespace DVDSwarm
 {
@@ -23,12 +20,12 @@ namespace DVDSwarm
         private int[] _audioDelays;
         private Process _process;
         private int _progressPercent;
-        private FicSprout.Bacicworx.IO.JobStatus _status;
+        private JobStatus _status;
         private int _sourceHeight;
         private DateTime _lastRaisedDateTime = DateTime.Now;
         private string _outputFilename = String.Empty;
         private string _sourceFilename = String.Empty;
-        private FicSprout.Bacicworx.Media.VideoFramerate _sourceFramerate = VideoFramerate.Progressive_29970;
+        private VideoFramerate _sourceFramerate = VideoFramerate.Fps30;
         private int _sourceWidth;
         private BackgroundWorker _worker;
 
@@ -37,7 +34,7 @@ namespace DVDSwarm
         public string Arguments { get { return _arguments.ToString(); } }
         public int ProgressPercent { get { return _progressPercent; } }
         public string SourceFilename { get { return _sourceFilename; } }
-        public FicSprout.Bacicworx.IO.JobStatus Status { get { return _status; } }
+        public JobStatus Status { get { return _status; } }
 
         #endregion //Properties
 
@@ -186,7 +183,7 @@ namespace DVDSwarm
         {
             if (_worker != null && _process != null)
             {
-                _status = FicSprout.Bacicworx.IO.JobStatus.Cancelled;
+                _status = JobStatus.Cancelled;
                 _worker.CancelAsync();
                 // Output reading is stopped and the handler removed before Kill, so no more
                 // progress lines are handled for the dying process.
@@ -290,7 +287,7 @@ namespace DVDSwarm
 
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            _status = JobStatus.Busy;
+            _status = JobStatus.Active;
             this.OnStarted();
 
             if (File.Exists(_outputFilename))
@@ -310,12 +307,12 @@ namespace DVDSwarm
             _process.BeginOutputReadLine();
             _process.WaitForExit();
 
-            if (_status == JobStatus.Busy)
+            if (_status == JobStatus.Active)
             {
                 if (!System.IO.File.Exists(_outputFilename))
-                    _status = JobStatus.Error;
+                    _status = JobStatus.Failed;
                 else
-                    _status = JobStatus.Complete;
+                    _status = JobStatus.Completed;
             }
 
             this.OnCompleted();

@@ -559,24 +559,27 @@ namespace DVDSwarm.Dvd
                                 // define if packet belongs to current cell
                                 if (firstNavigationFound && packet.PacketType == TransportPacketType.Audio)
                                 {
+                                    // Writers and time stamps stand at the position of the stream's reference.
+                                    int audioIndex = Array.FindIndex(_dvd.TitleSets[vts].ProgramChains[pgc].AudioStreamRefs, r => r != null && r.TrackId == packet.Id);
+
                                     // get first time stamp of each audio stream if not got yet
-                                    if (_audioTimeStamps[packet.Id & 7] == 0)
+                                    if (audioIndex != -1 && _audioTimeStamps[audioIndex] == 0)
                                     {
-                                        _audioTimeStamps[packet.Id & 7] = packet.PresentationTimeStamp;
-                                        _audioIds[packet.Id & 7] = packet.Id;
+                                        _audioTimeStamps[audioIndex] = packet.PresentationTimeStamp;
+                                        _audioIds[audioIndex] = packet.Id;
 
                                         // if audio stream starts more than 1 second after video stream, reset both time stamps
-                                        if (firstPresentationTimeStamp > 0 && Convert.ToInt32((_audioTimeStamps[packet.Id & 7] - firstPresentationTimeStamp) / 90) > 1000)
+                                        if (firstPresentationTimeStamp > 0 && Convert.ToInt32((_audioTimeStamps[audioIndex] - firstPresentationTimeStamp) / 90) > 1000)
                                         {
                                             firstPresentationTimeStamp = 0;
-                                            _audioTimeStamps[packet.Id & 7] = 0;
+                                            _audioTimeStamps[audioIndex] = 0;
                                         }
                                     }
 
                                     // write packet in file
-                                    if (audioWriters[packet.Id & 7] != null)
+                                    if (audioIndex != -1 && audioWriters[audioIndex] != null)
                                     {
-                                        packet.Demux(audioWriters[packet.Id & 7]);
+                                        packet.Demux(audioWriters[audioIndex]);
                                     }
 
                                     _audioPackets++;
@@ -585,17 +588,20 @@ namespace DVDSwarm.Dvd
                                 // define if packet belongs to current cell
                                 if (firstNavigationFound && packet.PacketType == TransportPacketType.Subpicture)
                                 {
+                                    // Writers and time stamps stand at the position of the stream's subtitle.
+                                    int subtitleIndex = Array.FindIndex(_dvd.TitleSets[vts].ProgramChains[pgc].Subtitles, t => t.TrackId == (packet.Id & 31));
+
                                     // get first time stamp of each subpicture stream if not got yet
-                                    if (_subpictureTimeStamps[packet.Id & 31] == 0)
+                                    if (subtitleIndex != -1 && _subpictureTimeStamps[subtitleIndex] == 0)
                                     {
-                                        _subpictureTimeStamps[packet.Id & 31] = packet.PresentationTimeStamp;
-                                        _subpictureIds[packet.Id & 31] = packet.Id;
+                                        _subpictureTimeStamps[subtitleIndex] = packet.PresentationTimeStamp;
+                                        _subpictureIds[subtitleIndex] = packet.Id;
                                     }
 
                                     // write packet in file
-                                    if (subpictureWriters[packet.Id & 31] != null)
+                                    if (subtitleIndex != -1 && subpictureWriters[subtitleIndex] != null)
                                     {
-                                        packet.Demux(subpictureWriters[packet.Id & 31]);
+                                        packet.Demux(subpictureWriters[subtitleIndex]);
                                     }
 
                                     _subpicturePackets++;

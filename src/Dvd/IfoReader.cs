@@ -352,7 +352,7 @@ namespace DVDSwarm.Dvd
 					if ((streamRef & 0x07) < titleSet.AudioStreams.Length)
 					{
 						titleSet.ProgramChains[j].AudioStreamRefs[k] = new AudioStreamRef(k,
-							Utility.AudioStreamCodingModePrefixes[titleSet.AudioStreams[streamRef & 0x07].CodingModeValue] + (streamRef & 0x07),
+							Utility.AudioStreamCodingModePrefixes[titleSet.AudioStreams[k].CodingModeValue] + (streamRef & 0x07),
 							((streamRef >> 7) & 0x01) == 0x01 ? true : false);
 					}
 				}

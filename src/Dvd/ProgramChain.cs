@@ -148,7 +148,7 @@ namespace DVDSwarm.Dvd
 				{
 					if (this._audioStreamRefs[index].Checked)
 					{
-						filenames.Add(this.FormatAudioOutputFilename(this._audioStreamRefs[index].TrackId));
+						filenames.Add(this.FormatAudioOutputFilename(index));
 					}
 				}
 
@@ -239,7 +239,7 @@ namespace DVDSwarm.Dvd
 				{
 					if (_subtitles[index].Checked)
 					{
-						filenames.Add(FormatSubtitleOutputFilename(_subtitles[index].TrackId));
+						filenames.Add(FormatSubtitleOutputFilename(index));
 					}
 				}
 
@@ -524,7 +524,7 @@ namespace DVDSwarm.Dvd
 			programChainDurationBytes = null;
 		}
 
-		public string FormatAudioOutputFilename(int value) // track id
+		public string FormatAudioOutputFilename(int value) // audio stream reference index
 		{
 			// Index value will be capped at 7.
 			if (value > 7)
@@ -559,7 +559,7 @@ namespace DVDSwarm.Dvd
 
 			return fileName.ToString();
 		}
-		public string FormatSubtitleOutputFilename(int value) // embedded track id
+		public string FormatSubtitleOutputFilename(int value) // subtitle index
 		{
 			// Index value will be capped at 31.
 			if (value > 0x1f)
@@ -606,6 +606,8 @@ namespace DVDSwarm.Dvd
 			{
 				if (this._programs[index].StartCell > 0)
 				{
+					// The chapter counts its frames at the chain's own rate.
+					this._programs[index].Duration = new SmpteTimecode(this._duration.Framerate, this._duration.DropFrames);
 					this._programs[index].EndCell = endCell;
 					this._programs[index].CellCount = endCell - this._programs[index].StartCell + 1;
 

@@ -136,17 +136,17 @@ namespace DVDSwarm.Dvd
             // The first payload byte is the substream id, read at 23 plus the header length.
             _id = _buffer[_buffer[22] + 23]; // Byte 9 + PES Header Length
 
+            // For MPEG audio the id comes from the low byte of the start code, so stream 0x1C0
+            // gives id 0xC0; its payload starts with audio data, not a substream id.
+            if (StartCode >= 0x1C0 && StartCode <= 0x1DF)
+            {
+                _id = _buffer[17];
+            }
+
             // Audio
-            if ((StartCode == 0x1BD || ((StartCode >= 0x1C0) && (StartCode <= 0x1DF))) && _id >= 0x80 && _id < 0xA7)
+            if ((StartCode == 0x1BD && _id >= 0x80 && _id < 0xA7) || (StartCode >= 0x1C0 && StartCode <= 0x1DF))
             {
                 _packetType = TransportPacketType.Audio;
-
-                if (StartCode >= 0x1C0 && StartCode <= 0x1DF)
-                {
-                    // For MPEG audio the id comes from the low byte of the start code, so stream
-                    // 0x1C0 gives id 0xC0.
-                    _id = _buffer[17];
-                }
 
                 if (_id >= 0x80 && _id <= 0x87)
                 {
@@ -311,21 +311,24 @@ namespace DVDSwarm.Dvd
                 bitDepth = 16;
             }
 
-            // Skip Packet Type Header
-            _payloadOffset = _payloadOffset + 3;
+            // Skip the 7-byte LPCM header: substream id, frame count, first access unit (2),
+            // emphasis and frame number, format, dynamic range.
+            _payloadOffset = _payloadOffset + 7;
+            // The PES packet ends _length bytes after its length field, which ends at byte 20.
+            int end = _length + 20;
 
             if (bitDepth == 16)
             {
                 // An odd byte count would leave half a sample, so the whole packet is dropped
                 // rather than written with a partial swap.
-                if ((this._length - _payloadOffset)%2 != 0)
+                if ((end - _payloadOffset)%2 != 0)
                 {
                     MessageBox.Show("Invalid sample count: LPCM 16-bit.");
                     return;
                 }
 
                 // Swaps each pair of bytes, so 0x12 0x34 in the packet is written as 0x34 0x12.
-                for (int iByte = _payloadOffset; iByte < this._length - 1; iByte = iByte + 2)
+                for (int iByte = _payloadOffset; iByte < end - 1; iByte = iByte + 2)
                 {
                     output.WriteByte(this._buffer[iByte + 1]);
                     output.WriteByte(this._buffer[iByte]);
@@ -336,15 +339,15 @@ namespace DVDSwarm.Dvd
             if (bitDepth == 24)
             {
                 // A mismatch is only reported; the loop below still writes every whole group.
-                if ((_length - _payloadOffset)%(6*channels) != 0)
+                if ((end - _payloadOffset)%(6*channels) != 0)
                 {
                     MessageBox.Show("Invalid sample count: LPCM 24-bit.");
                 }
 
                 // Steps one group of 6*channels bytes at a time, so a trailing partial group is
                 // never read; the bound keeps iByte plus the largest index in the table inside
-                // _length.
-                for (int iByte = _payloadOffset; iByte < _length - (6*channels) + 1; iByte = iByte + 6*channels)
+                // the packet.
+                for (int iByte = _payloadOffset; iByte < end - (6*channels) + 1; iByte = iByte + 6*channels)
                 {
                     for (int byteIndex = 0;
                          byteIndex < _audioLpcm24BitChannelByteOrder[channels - 1].Length;

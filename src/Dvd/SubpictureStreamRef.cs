@@ -6,7 +6,7 @@ namespace DVDSwarm.Dvd
     /// Subpicture stream entry with one stream number per display mode, each taken from the low
     /// five bits of a four-byte record.
     /// </summary>
-    public sealed class SubpictureStreamIDs
+    public sealed class SubpictureStreamRef
     {
         #region Public Properties
 
@@ -16,12 +16,12 @@ namespace DVDSwarm.Dvd
             set { _checked = value; }
         }
 
-        public int FullscreenID
+        public int FullscreenTrackId
         {
             get { return _fullscreenID; }
         }
 
-        public int ID
+        public int Index
         {
             get { return _id; }
         }
@@ -36,17 +36,17 @@ namespace DVDSwarm.Dvd
             get { return _isPresent; }
         }
 
-        public int LetterboxID
+        public int LetterboxTrackId
         {
             get { return _letterboxID; }
         }
 
-        public int PanScanID
+        public int PanScanTrackId
         {
             get { return _panScanID; }
         }
 
-        public int WidescreenID
+        public int WidescreenTrackId
         {
             get { return _widescreenID; }
         }
@@ -72,7 +72,7 @@ namespace DVDSwarm.Dvd
         /// value must be 0-31 and bytes exactly four long; anything else throws before any field is
         /// set.
         /// </summary>
-        public SubpictureStreamIDs(int value, byte[] bytes)
+        public SubpictureStreamRef(int value, byte[] bytes)
         {
             if ((value < 0) || (value > 31))
             {
