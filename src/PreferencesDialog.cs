@@ -225,7 +225,7 @@ namespace DVDSwarm
             // Populate the drop-down lists.
             this.comboBoxAudioFormat.Items.AddRange(Utility.AudioFormatNames);
             // Removing by text does nothing if the name is missing, so a renamed entry stays in
-            // the list without any error. The same applies to the "Wav" removal below.
+            // the list without any error. The same applies to the "WAV" removal below.
             this.comboBoxAudioFormat.Items.Remove("Unknown");
             this.comboBoxAudioQuality.Items.AddRange(Utility.EncoderQualityOptionNames);
             this.comboBoxContainerFormat.Items.AddRange(Utility.OutputContainerFormatNames);
@@ -237,8 +237,8 @@ namespace DVDSwarm
             this.comboBoxVideoQuality.Items.AddRange(Utility.EncoderQualityOptionNames);
             this.comboBoxX264EncoderEfficiency.Items.AddRange(DVDSwarm.Tools.X264.Utility.EncoderEfficiencyNames);
             // This runs after all the lists are filled and only touches the audio format list.
-            // "Wav" is never offered there, even though AudioFormatNames contains it.
-            this.comboBoxAudioFormat.Items.Remove("Wav");
+            // "WAV" is never offered there, even though AudioFormatNames contains it.
+            this.comboBoxAudioFormat.Items.Remove("WAV");
 
             // Set program options from configuration data.
             this.checkBoxAudioDrc.Checked = config.AudioDynamicRangeCompression;
