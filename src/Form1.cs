@@ -123,7 +123,7 @@ namespace DVDSwarm
             Utility.ComputeVideoProcessing(job);
             _jobs.Add(job);
             UpdateJobList();
-            listViewJobs.Items[_jobs.Count - 1].Selected = true;
+            SelectJob(_jobs.Count - 1);
             return job;
         }
 
@@ -138,6 +138,14 @@ namespace DVDSwarm
             {
                 JobInfo job = SelectedJob;
                 return job != null && listViewAudioTracks.SelectedIndices.Count == 1 ? job.AudioTracks[listViewAudioTracks.SelectedIndices[0]] : null;
+            }
+        }
+
+        internal void SelectJob(int index)
+        {
+            foreach (ListViewItem item in listViewJobs.Items)
+            {
+                item.Selected = item.Index == index;
             }
         }
 

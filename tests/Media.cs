@@ -86,7 +86,7 @@ namespace DVDSwarm.Tests
             {
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Form form in Application.OpenForms)
+                    foreach (Form form in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
                     {
                         if (form.Modal)
                         {

@@ -187,8 +187,8 @@ namespace DVDSwarm.Tools.Matroska
                 {
                     // Each audio file gets its own "--sync 0:" option ahead of its quoted name, so
                     // the delay applies to track 0 of that file; a delay of -120 gives "--sync
-                    // 0:-120ms".
-                    _arguments.Append(" --sync 0:" + _audioDelays[i].ToString() + "ms \"" + _audioFilenames[i] + "\"");
+                    // 0:-120", mkvmerge takes the delay in milliseconds without a unit.
+                    _arguments.Append(" --sync 0:" + _audioDelays[i].ToString() + " \"" + _audioFilenames[i] + "\"");
                 }
             }
         }

@@ -1,14 +1,9 @@
 #!/bin/bash
 # Stand-in for DGIndex.exe, the MPEG-2 indexer the program starts from its Tools folder as
 #   -i <source> -o <base> ... [-preview] ... -exit
+# (through the launcher DGIndex.c, since the worker waits while a process named "DGIndex" runs).
 # ffprobe (Debian's ffmpeg) measures the source; this writes <base>.log, and without -preview
-# <base>.d2v, in the form Tools/DgindexBackgroundWorker reads. The worker waits while a process
-# named "DGIndex" runs, so the work runs under a copy of bash by that name.
-if [ "$(basename "$BASH")" != DGIndex ]; then
-    named="$(dirname "$0")/DGIndex"
-    [ -x "$named" ] || cp "$BASH" "$named"
-    exec "$named" "$0" "$@"
-fi
+# <base>.d2v, in the form Tools/DgindexBackgroundWorker reads.
 preview=0
 while [ $# -gt 0 ]; do
     case "$1" in

@@ -1,0 +1,84 @@
+namespace DVDSwarm.Tests
+{
+    using System;
+    using System.IO;
+    using System.Windows.Forms;
+    using System.Linq;
+    using Xunit;
+
+    public class RunTests
+    {
+        [Fact]
+        public void QueuedJobsEncodeAndMuxIntoTheChosenContainer()
+        {
+            string folder = Media.NewFolder();
+            string first = Media.MakeSource(folder, "first", 2, 120);
+            string second = Media.MakeSource(folder, "second", 2, 0, 200);
+
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                form.Configuration.Throttle = false;
+                JobInfo one = form.AddVideoJob(first);
+                one.AudioTracks[0].OutputFormat = AudioFormat.Aac;
+                JobInfo two = form.AddVideoJob(second);
+                two.AudioTracks[0].OutputFormat = AudioFormat.Ac3;
+                two.AudioTracks[1].OutputFormat = AudioFormat.Flac;
+
+                // The first job alone into MPEG-4, then what is still queued into Matroska.
+                form.Configuration.ContainerFormat = OutputContainerFormat.Mpeg4;
+                form.SelectJob(0);
+                form.RunJobs(JobRunMode.SingleJobRun);
+                form.WaitForRun();
+                Assert.Equal(JobStatus.Completed, one.Status);
+                Assert.Equal(JobStatus.Queued, two.Status);
+                form.Configuration.ContainerFormat = OutputContainerFormat.Matroska;
+                form.Configuration.ShutdownAfterRun = true;
+                string shutdownLog = Path.Combine(Application.StartupPath, "Tools", "shutdown.log");
+                File.Delete(shutdownLog);
+                form.RunJobs(JobRunMode.MultiJobRun);
+                form.WaitForRun();
+                Assert.Equal(JobStatus.Completed, two.Status);
+                Media.WaitFor(() => File.Exists(shutdownLog));
+
+                string mp4 = Path.Combine(folder, "first.mp4");
+                Assert.Equal("h264,aac", Media.Probe(mp4, "stream=codec_name").Replace("\n", ","));
+                Assert.Equal("60", Media.Probe(mp4, "stream=nb_frames", "-select_streams v:0"));
+                // The AAC encoder's priming samples start the track 21 ms early.
+                Assert.InRange(double.Parse(Media.Probe(mp4, "stream=start_time", "-select_streams a:0")), 0.09, 0.13);
+                string mkv = Path.Combine(folder, "second.mkv");
+                Assert.Equal("h264,ac3,flac", Media.Probe(mkv, "stream=codec_name").Replace("\n", ","));
+                Assert.Equal("60", Media.Probe(mkv, "stream=nb_read_frames", "-count_frames -select_streams v:0"));
+                Assert.Equal(0.2, double.Parse(Media.Probe(mkv, "stream=start_time", "-select_streams a:1")), 2);
+
+                foreach (string name in new[] { "first", "second" })
+                {
+                    Assert.Contains("==> Job Completed", File.ReadAllText(Path.Combine(folder, name + " - DVDSwarm Log.txt")));
+                    Assert.Empty(Directory.GetFiles(folder, name + "*.wav"));
+                    Assert.Empty(Directory.GetFiles(folder, name + ".264"));
+                }
+            }
+        }
+
+        [Fact]
+        public void CancelledRunLeavesNoOutput()
+        {
+            string folder = Media.NewFolder();
+            string source = Media.MakeSource(folder, "long", 60, 0);
+
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                JobInfo job = form.AddVideoJob(source);
+                form.RunJobs(JobRunMode.MultiJobRun);
+                Media.WaitFor(() => File.Exists(Path.Combine(folder, "long.264")));
+                form.CancelRun();
+                form.WaitForRun();
+
+                Assert.Equal(JobStatus.Cancelled, job.Status);
+                Assert.Equal(JobRunMode.Ended, form.RunMode);
+                Assert.Equal(new[] { source }, Directory.GetFiles(folder, "long.*"));
+            }
+        }
+    }
+}
