@@ -147,6 +147,8 @@ namespace DVDSwarm
             {
                 item.Selected = item.Index == index;
             }
+
+            UpdateAudioTrackList();
         }
 
         internal void TrimJob(JobInfo job, SmpteTimecode start, SmpteTimecode end)

@@ -37,5 +37,54 @@ namespace DVDSwarm.Tests
                 Assert.Single(form.Jobs);
             }
         }
+    
+        [Fact]
+        public void JobTracksAreAddedEditedRemovedAndTheJobIsTrimmedAndRemoved()
+        {
+            string folder = Media.NewFolder();
+            string source = Media.MakeSource(folder, "movie", 2, 0);
+            string extra = Path.Combine(folder, "extra DELAY -80ms.ac3");
+            string empty = Path.Combine(folder, "empty.ac3");
+            File.Copy(Directory.GetFiles(folder, "*.ac3")[0], extra);
+            File.WriteAllBytes(empty, new byte[0]);
+
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                JobInfo job = form.AddVideoJob(source);
+                DVDSwarm.Utility.AddAudioTracks(job, form.Configuration, new[] { extra, extra, empty });
+                Assert.Equal(2, job.AudioTracks.Count);
+                Assert.Equal(-80, job.AudioTracks[1].Delay);
+
+                ListView tracks = Media.Find<ListView>(form, "listViewAudioTracks");
+                form.SelectJob(0);
+                tracks.Items[1].Selected = true;
+                Media.AnswerDialogs<EditJobAudioTrackDialog>(dialog =>
+                {
+                    Media.Find<ComboBox>(dialog, "comboBoxOutputFormat").Text = "FLAC";
+                    Media.Find<NumericUpDown>(dialog, "numericUpDownDelay").Value = 250;
+                    dialog.DialogResult = DialogResult.OK;
+                }, () => Media.ClickMenu(form, "menuItemEditAudioTrack"));
+                Assert.Equal(AudioFormat.Flac, job.AudioTracks[1].OutputFormat);
+                Assert.Equal(250, job.AudioTracks[1].Delay);
+
+                tracks.Items[0].Selected = true;
+                Media.ClickMenu(form, "menuItemRemoveAudioTrack");
+                Assert.Equal(extra, Assert.Single(job.AudioTracks).Filename);
+
+                Media.AnswerDialogs<JobTrimDialog>(dialog =>
+                {
+                    Media.Find<RadioButton>(dialog, "radioButtonTrimByFrame").Checked = true;
+                    Media.Find<NumericUpDown>(dialog, "numericUpDownStartFrameNumber").Value = 30;
+                    Media.Find<Button>(dialog, "buttonOK").PerformClick();
+                }, () => Media.ClickMenu(form, "menuItemTrimJob"));
+                Assert.True(job.Trim);
+                Assert.Equal(30, job.TrimStartTimecode.TotalFrames);
+                Assert.Equal(30, job.TrimOutputStartTimecode.TotalFrames);
+
+                Media.ClickMenu(form, "menuItemRemoveJob");
+                Assert.Empty(form.Jobs);
+            }
+        }
     }
 }

@@ -3,6 +3,7 @@ namespace DVDSwarm.Tests
     using System;
     using System.Diagnostics;
     using System.IO;
+    using System.Linq;
     using System.Windows.Forms;
 
     /// <summary>
@@ -77,26 +78,50 @@ namespace DVDSwarm.Tests
         }
 
         /// <summary>
-        /// Closes every dialog the program opens while the action runs (message boxes included),
-        /// pressing the button that has the given result.
+        /// Answers each dialog of type T that the action opens (message boxes included, as Form),
+        /// once it shows.
         /// </summary>
-        internal static void AnswerDialogs(DialogResult answer, Action action)
+        internal static void AnswerDialogs<T>(Action<T> answer, Action action) where T : Form
         {
             using (Timer timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Form form in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                    foreach (T form in Application.OpenForms.OfType<T>().Where(form => form.Modal && form.Visible).ToList())
                     {
-                        if (form.Modal)
-                        {
-                            form.DialogResult = answer;
-                        }
+                        answer(form);
                     }
                 };
                 timer.Start();
                 action();
             }
+        }
+
+        internal static void AnswerDialogs(DialogResult result, Action action)
+        {
+            AnswerDialogs<Form>(form => form.DialogResult = result, action);
+        }
+
+        internal static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        internal static void ClickMenu(Form1 form, string name)
+        {
+            foreach (ToolStripMenuItem menu in form.MainMenuStrip.Items)
+            {
+                foreach (ToolStripItem item in menu.DropDownItems)
+                {
+                    if (item.Name == name)
+                    {
+                        item.PerformClick();
+                        return;
+                    }
+                }
+            }
+
+            throw new ArgumentException(name);
         }
 
         /// <summary>
