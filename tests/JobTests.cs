@@ -17,7 +17,8 @@ namespace DVDSwarm.Tests
             using (Form1 form = new Form1())
             {
                 form.Show();
-                JobInfo job = form.AddVideoJob(source);
+                Media.AnswerFileDialog(source, () => Media.ClickMenu(form, "menuItemAddJob"));
+                JobInfo job = Assert.Single(form.Jobs);
 
                 Assert.Equal(352, job.SourceWidth);
                 Assert.Equal(240, job.SourceHeight);

@@ -97,6 +97,19 @@ namespace DVDSwarm.Tests
             }
         }
 
+        /// <summary>
+        /// Types the file name into the file dialog the action opens, as a person would, and
+        /// presses Open.
+        /// </summary>
+        internal static void AnswerFileDialog(string filename, Action action)
+        {
+            AnswerDialogs<Form>(form =>
+            {
+                form.Controls.OfType<ComboBox>().Where(box => box.GetType() == typeof(ComboBox)).ElementAt(1).Text = filename;
+                form.Controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
+            }, action);
+        }
+
         internal static void AnswerDialogs(DialogResult result, Action action)
         {
             AnswerDialogs<Form>(form => form.DialogResult = result, action);
