@@ -78,6 +78,38 @@ namespace DVDSwarm.Tests
         }
 
         /// <summary>
+        /// A DVD-Video folder made with ffmpeg, spumux and dvdauthor: NTSC 4:3 with AC3, MPEG and
+        /// LPCM audio and chapters every 2 seconds of 6, or PAL 16:9 with AC3 audio, a subtitle
+        /// and chapters every 12 seconds of 24.
+        /// </summary>
+        internal static string MakeDvd(string folder, bool pal)
+        {
+            string mpeg = Path.Combine(folder, "title.mpg");
+            string standard = pal ? "pal" : "ntsc";
+            Run("ffmpeg", "-v fatal -nostdin -y -f lavfi -i testsrc=size=" + (pal ? "720x576:rate=25" : "720x480:rate=30000/1001") +
+                " -f lavfi -i sine=frequency=440:sample_rate=48000 -f lavfi -i sine=frequency=660:sample_rate=48000" +
+                " -f lavfi -i sine=frequency=880:sample_rate=48000 -t " + (pal ? 24 : 6) + " -map 0 -map 1" +
+                (pal ? " -aspect 16:9" : " -map 2 -map 3 -aspect 4:3 -c:a:1 mp2 -c:a:2 pcm_s16be") +
+                " -c:v mpeg2video -b:v 3M -c:a:0 ac3 -ac 2 -ar 48000 -f dvd \"" + mpeg + "\"");
+            string xml = Path.Combine(folder, "dvd.xml");
+            string chapters = pal ? "0,12" : "0,2,4";
+
+            if (pal)
+            {
+                string image = Path.Combine(folder, "subtitle.png");
+                Run("convert", "-size 720x576 xc:transparent -fill white -draw \"rectangle 100,480 600,520\" -colors 3 -type PaletteMatte PNG8:\"" + image + "\"");
+                File.WriteAllText(xml, "<subpictures><stream><spu start=\"00:00:01.00\" end=\"00:00:03.00\" image=\"" + image + "\"/></stream></subpictures>");
+                Run("bash", "-c \"spumux -m dvd '" + xml + "' < '" + mpeg + "' > '" + mpeg + ".sub' 2>/dev/null && mv '" + mpeg + ".sub' '" + mpeg + "'\"");
+            }
+
+            File.WriteAllText(xml, "<dvdauthor dest=\"" + Path.Combine(folder, "DVD") + "\"><vmgm/><titleset><titles><video format=\"" + standard +
+                "\" aspect=\"" + (pal ? "16:9\" widescreen=\"nopanscan" : "4:3") + "\"/><audio lang=\"en\"/><audio lang=\"fr\"/><audio lang=\"de\"/>" +
+                (pal ? "<subpicture lang=\"en\"/>" : string.Empty) + "<pgc><vob file=\"" + mpeg + "\" chapters=\"" + chapters + "\"/></pgc></titles></titleset></dvdauthor>");
+            Run("bash", "-c \"VIDEO_FORMAT=" + standard.ToUpperInvariant() + " dvdauthor -x '" + xml + "' > /dev/null 2>&1\"");
+            return Path.Combine(folder, "DVD");
+        }
+
+        /// <summary>
         /// Answers each dialog of type T that the action opens (message boxes included, as Form),
         /// once it shows.
         /// </summary>
@@ -110,6 +142,19 @@ namespace DVDSwarm.Tests
             }, action);
         }
 
+        /// <summary>
+        /// Chooses the folder in the folder dialog the action opens.
+        /// </summary>
+        internal static void AnswerFolderDialog(string folder, Action action)
+        {
+            AnswerDialogs<Form>(form =>
+            {
+                FolderBrowserDialog browse = (FolderBrowserDialog)form.GetType().GetField("owner", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                browse.SelectedPath = folder;
+                form.DialogResult = DialogResult.OK;
+            }, action);
+        }
+
         internal static void AnswerDialogs(DialogResult result, Action action)
         {
             AnswerDialogs<Form>(form => form.DialogResult = result, action);
@@ -118,6 +163,15 @@ namespace DVDSwarm.Tests
         internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// Clicks a control that has no PerformClick, such as a picture box used as a button.
+        /// </summary>
+        internal static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { EventArgs.Empty });
         }
 
         internal static void ClickMenu(Form1 form, string name)

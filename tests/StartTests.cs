@@ -9,21 +9,25 @@ namespace DVDSwarm.Tests
     public class StartTests
     {
         [Fact]
-        public void MainWindowStartsWithTheSavedPreferences()
+        public void PreferencesChangedFromTheMainWindowAreKeptAcrossStarts()
         {
             File.Delete(Form1.SettingsFilename);
 
-            using (Form1 form = new Form1())
-            {
-                ConfigurationInfo config = form.Configuration;
-                config.ContainerFormat = OutputContainerFormat.Mpeg4;
-                config.AudioDelay = 120;
-                config.VideoEncoderQualityOption = EncoderQualityOption.Low;
-                form.SaveSettings(config);
-            }
-
             try
             {
+                using (Form1 form = new Form1())
+                {
+                    form.Show();
+                    Media.AnswerDialogs<PreferencesDialog>(dialog =>
+                    {
+                        Assert.Equal("Matroska", Media.Find<ComboBox>(dialog, "comboBoxContainerFormat").Text);
+                        Media.Find<ComboBox>(dialog, "comboBoxContainerFormat").Text = "MPEG-4";
+                        Media.Find<NumericUpDown>(dialog, "numericUpDownAudioDelay").Value = 120;
+                        Media.Find<ComboBox>(dialog, "comboBoxVideoQuality").Text = "Low";
+                        Media.Find<Button>(dialog, "buttonOK").PerformClick();
+                    }, () => Media.ClickMenu(form, "menuItemPreferences"));
+                }
+
                 using (Form1 form = new Form1())
                 {
                     Assert.Equal(OutputContainerFormat.Mpeg4, form.Configuration.ContainerFormat);

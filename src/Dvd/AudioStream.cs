@@ -11,7 +11,7 @@ namespace DVDSwarm.Dvd
         private static readonly string[] CodingModeNames = { "AC3", "Unknown", "MPEG-1", "MPEG-2", "LPCM", "Unknown", "DTS", "Unknown" };
         private static readonly string[] FileExtensions = { ".AC3", ".BIN", ".MPA", ".MPA", ".PCM", ".BIN", ".DTS", ".BIN" };
         private static readonly string[] CodeExtensionNames = { "Unspecified", "Normal", "For Visually Impaired", "Director's Comments", "Alternate Director's Comments" };
-        private static readonly string[] QuantizationNames = { "16bit", "20bit", "24bit", "DRC" };
+        private static readonly string[] QuantizationNames = { "16bit", "20bit", "24bit", "Unknown" };
         private static readonly string[] SampleRateNames = { "48Khz", "96Khz", "Unknown", "Unknown" };
 
         private int _channelCount = 0;
@@ -40,7 +40,9 @@ namespace DVDSwarm.Dvd
             // Byte 0: bits 7-5 coding mode, bits 3-2 language type (1 = a language code follows).
             // Byte 1: bits 7-6 quantization, bits 5-4 sample rate, bits 2-0 channels - 1.
             _codingModeValue = attributes[0] >> 5;
-            _quantization = QuantizationNames[attributes[1] >> 6];
+            // For LPCM the quantization is the sample size; other coding modes use it as the DRC
+            // flag.
+            _quantization = _codingModeValue == 4 ? QuantizationNames[attributes[1] >> 6] : (attributes[1] >> 6 == 0 ? "No DRC" : "DRC");
             _sampleRate = SampleRateNames[(attributes[1] >> 4) & 3];
             _channelCount = (attributes[1] & 7) + 1;
 

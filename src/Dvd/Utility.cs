@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 
 namespace DVDSwarm.Dvd
 {
@@ -105,19 +104,20 @@ namespace DVDSwarm.Dvd
         }
 
         /// <summary>
-        /// The title set number of a VTS_nn_p.IFO or .VOB file name: "VTS_03_1.VOB" gives 3.
+        /// The title set number of a path ending in VTS_nn_p.IFO or .VOB: "VTS_03_1.VOB" gives 3.
+        /// The name is read from the end, whichever separator the path uses.
         /// </summary>
         public static int GetVideoTitleSetID(string filename)
         {
-            return Convert.ToInt32(Path.GetFileName(filename).Substring(4, 2));
+            return Convert.ToInt32(filename.Substring(filename.Length - 8, 2));
         }
 
         /// <summary>
-        /// The part number of a VTS_nn_p.VOB file name: "VTS_03_1.VOB" gives 1, the menu part 0.
+        /// The part number of a path ending in VTS_nn_p.VOB: "VTS_03_1.VOB" gives 1, the menu part 0.
         /// </summary>
         public static int GetVideoTitleSetPartNumber(string filename)
         {
-            return Convert.ToInt32(Path.GetFileName(filename).Substring(7, 1));
+            return Convert.ToInt32(filename.Substring(filename.Length - 5, 1));
         }
     }
 }

@@ -1,0 +1,109 @@
+namespace DVDSwarm.Tests
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using System.Windows.Forms;
+    using DVDSwarm.Dvd;
+    using Xunit;
+
+    public class DvdTests
+    {
+        private static DemuxDvdDialog OpenDvd(ConfigurationInfo config, string dvd, string output)
+        {
+            DemuxDvdDialog dialog = new DemuxDvdDialog(config);
+            dialog.Show();
+            Media.AnswerFolderDialog(dvd, () => Media.Click(Media.Find<Control>(dialog, "buttonBrowseDvdSourcePath")));
+            Media.AnswerFolderDialog(output, () => Media.Click(Media.Find<Control>(dialog, "buttonBrowseDvdOutputPath")));
+            return dialog;
+        }
+
+        [Fact]
+        public void NtscDvdShowsItsStreamsAndDemuxesThemAsFfmpegExtractsThem()
+        {
+            string folder = Media.NewFolder();
+            string dvd = Media.MakeDvd(folder, false);
+            string output = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName;
+            ConfigurationInfo config = new ConfigurationInfo { UncheckNonEnglishAudioTracks = false };
+
+            using (DemuxDvdDialog dialog = OpenDvd(config, dvd, output))
+            {
+                IfoReader reader = dialog.DvdInfo;
+                Assert.Equal("Region: 1, 2, 3, 4, 5, 6, 7, 8", Media.Find<Label>(dialog, "labelDvdRegions").Text);
+                TitleSet title = Assert.Single(reader.TitleSets);
+                Assert.Equal("NTSC", title.VideoStandard);
+                Assert.Equal(VideoAspectRatio.Aspect_1_33, title.VideoAspectRatio);
+                ProgramChain pgc = Assert.Single(title.ProgramChains);
+                Assert.Equal(180, pgc.Duration.TotalFrames);
+                Assert.Equal(new[] { 0x80, 0xC0, 0xA0 }, pgc.AudioStreamRefs.Select(stream => stream.TrackId));
+                Assert.Equal(new[] { "English", "French", "German" }, pgc.AudioStreamRefs.Select(stream => title.AudioStreams[stream.Index].Language));
+                Assert.Equal(new[] { 60, 60, 60 }, pgc.Programs.Select(program => program.Frames));
+
+                TreeNode programNode = Media.Find<TreeView>(dialog, "treeViewTitleSets").Nodes[0].Nodes[0];
+                Assert.StartsWith("Program 01  [00", programNode.Text);
+                Assert.Equal(4, programNode.Nodes.Count);
+                Assert.Contains("LPCM,  2ch,  German  [A0]", programNode.Nodes[3].Text);
+
+                // Demux answers the "folder not empty" and "completed" message boxes.
+                Media.AnswerDialogs<Form>(form =>
+                {
+                    if (!(form is DemuxDvdProgressDialog))
+                    {
+                        form.DialogResult = DialogResult.Yes;
+                    }
+                }, () => Media.Find<Button>(dialog, "buttonDemux").PerformClick());
+            }
+
+            string vob = Path.Combine(dvd, "VIDEO_TS", "VTS_01_1.VOB");
+            Media.FFmpeg("-i \"" + vob + "\" -map 0:v -c copy -f mpeg2video \"" + Path.Combine(folder, "video.m2v") + "\"");
+            Media.FFmpeg("-i \"" + vob + "\" -map 0:i:0x80 -c copy -f ac3 \"" + Path.Combine(folder, "audio.ac3") + "\"");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "video.m2v")), File.ReadAllBytes(Directory.GetFiles(output, "*0xE0*.M2V").Single()));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "audio.ac3")), File.ReadAllBytes(Directory.GetFiles(output, "*0x80*.AC3").Single()));
+            // Six seconds of 16-bit stereo at 48 kHz, and of MPEG audio at 384 kbit/s.
+            Assert.Equal(1152000, new FileInfo(Directory.GetFiles(output, "*0xA0*.PCM").Single()).Length);
+            Assert.Equal(288000, new FileInfo(Directory.GetFiles(output, "*0xC0*.MPA").Single()).Length);
+            Assert.Equal(new[] { "60", "120", "180" }, File.ReadAllLines(Directory.GetFiles(output, "* - IfoEdit.txt").Single()));
+        }
+
+        [Fact]
+        public void PalDvdChaptersCountAtTwentyFiveFramesAndTheSubtitleDemuxes()
+        {
+            string folder = Media.NewFolder();
+            string dvd = Media.MakeDvd(folder, true);
+            string output = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName;
+            ConfigurationInfo config = new ConfigurationInfo { UncheckSubtitles = false };
+
+            using (DemuxDvdDialog dialog = OpenDvd(config, dvd, output))
+            {
+                ProgramChain pgc = dialog.DvdInfo.TitleSets[0].ProgramChains[0];
+                Subtitle subtitle = Assert.Single(pgc.Subtitles);
+                Assert.Equal("English", subtitle.Language);
+
+                // The chapters dialog lists the 12-second chapters.
+                bool shown = false;
+                Media.AnswerDialogs<EditDvdPgcChaptersDialog>(chapters =>
+                {
+                    ListView list = chapters.Controls.OfType<Control>().SelectMany(control => new[] { control }.Concat(control.Controls.OfType<Control>())).OfType<ListView>().First();
+                    Assert.Equal(2, list.Items.Count);
+                    Assert.Contains(list.Items.Cast<ListViewItem>().First().SubItems.Cast<ListViewItem.ListViewSubItem>(), item => item.Text.Contains("00:00:12"));
+                    shown = true;
+                    chapters.DialogResult = DialogResult.OK;
+                }, () => Media.Click(Media.Find<Control>(dialog, "pictureBoxChapters")));
+                Assert.True(shown);
+                Assert.Equal(new[] { 300, 300 }, pgc.Programs.Select(program => program.Frames));
+
+                Media.AnswerDialogs<Form>(form =>
+                {
+                    if (!(form is DemuxDvdProgressDialog))
+                    {
+                        form.DialogResult = DialogResult.Yes;
+                    }
+                }, () => Media.Find<Button>(dialog, "buttonDemux").PerformClick());
+            }
+
+            Assert.True(new FileInfo(Directory.GetFiles(output, "*SUBTITLE*.SUP").Single()).Length > 0);
+            Assert.Single(Directory.GetFiles(output, "*0x80*.AC3"));
+            Assert.Equal(new[] { "00:00:12:00", "00:00:12:00" }, File.ReadAllLines(Directory.GetFiles(output, "* - Scenarist.txt").Single()));
+        }
+    }
+}
