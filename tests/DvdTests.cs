@@ -18,12 +18,32 @@ namespace DVDSwarm.Tests
             return dialog;
         }
 
+        /// <summary>
+        /// Demuxes, answering the "folder not empty" and "completed" message boxes.
+        /// </summary>
+        private static void Demux(DemuxDvdDialog dialog)
+        {
+            Media.AnswerDialogs<Form>(form =>
+            {
+                if (!(form is DemuxDvdProgressDialog))
+                {
+                    form.DialogResult = DialogResult.Yes;
+                }
+            }, () => Media.Find<Button>(dialog, "buttonDemux").PerformClick());
+        }
+
         [Fact]
         public void NtscDvdShowsItsStreamsAndDemuxesThemAsFfmpegExtractsThem()
         {
             string folder = Media.NewFolder();
             string dvd = Media.MakeDvd(folder, false);
             string output = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName;
+            // With the preference set, the French and German tracks open unchecked.
+            using (DemuxDvdDialog dialog = OpenDvd(new ConfigurationInfo { UncheckNonEnglishAudioTracks = true }, dvd, output))
+            {
+                Assert.Equal(new[] { true, false, false }, dialog.DvdInfo.TitleSets[0].ProgramChains[0].AudioStreamRefs.Select(stream => stream.Checked));
+            }
+
             ConfigurationInfo config = new ConfigurationInfo { UncheckNonEnglishAudioTracks = false };
 
             using (DemuxDvdDialog dialog = OpenDvd(config, dvd, output))
@@ -44,14 +64,7 @@ namespace DVDSwarm.Tests
                 Assert.Equal(4, programNode.Nodes.Count);
                 Assert.Contains("LPCM,  2ch,  German  [A0]", programNode.Nodes[3].Text);
 
-                // Demux answers the "folder not empty" and "completed" message boxes.
-                Media.AnswerDialogs<Form>(form =>
-                {
-                    if (!(form is DemuxDvdProgressDialog))
-                    {
-                        form.DialogResult = DialogResult.Yes;
-                    }
-                }, () => Media.Find<Button>(dialog, "buttonDemux").PerformClick());
+                Demux(dialog);
             }
 
             string vob = Path.Combine(dvd, "VIDEO_TS", "VTS_01_1.VOB");
@@ -92,13 +105,7 @@ namespace DVDSwarm.Tests
                 Assert.True(shown);
                 Assert.Equal(new[] { 300, 300 }, pgc.Programs.Select(program => program.Frames));
 
-                Media.AnswerDialogs<Form>(form =>
-                {
-                    if (!(form is DemuxDvdProgressDialog))
-                    {
-                        form.DialogResult = DialogResult.Yes;
-                    }
-                }, () => Media.Find<Button>(dialog, "buttonDemux").PerformClick());
+                Demux(dialog);
             }
 
             Assert.True(new FileInfo(Directory.GetFiles(output, "*SUBTITLE*.SUP").Single()).Length > 0);

@@ -39,11 +39,12 @@ namespace DVDSwarm.Dvd
 		/// <param name="e">Class object containing event data.</param>
 		private void worker_DoWork(object sender, DoWorkEventArgs e)
 		{
+			// create new dvd demuxer object before the status says Active, since readers of an
+			// active worker go through to the demuxer
+			_dvdDemuxer = new Demuxer(_dvd, _outputPath);
+
 			// update thread status
 			_status = JobStatus.Active;
-
-			// create new dvd demuxer object
-			_dvdDemuxer = new Demuxer(_dvd, _outputPath);
 
 			// demux dvd
 			_dvdDemuxer.Start();
