@@ -80,5 +80,13 @@ namespace DVDSwarm.Tests
                 Assert.Equal(new[] { source }, Directory.GetFiles(folder, "long.*"));
             }
         }
+    
+        [Fact]
+        public void X264ArgumentsFollowTheQualityEfficiencyAndAnimationChoices()
+        {
+            string arguments = Tools.X264.Utility.GenerateArguments("in.avs", "out.264", EncoderQualityOption.Archival, Tools.X264.DecoderLevel.Auto,
+                Tools.X264.EncoderEfficiency.VeryFast, Tools.X264.InputTuning.Film, Tools.X264.OutputProfile.None, 480, false, true);
+            Assert.Equal(" --crf 19 --tune Animation --preset veryfast --subme 10 --trellis 2 --output \"out.264\" \"in.avs\"", arguments);
+        }
     }
 }

@@ -206,7 +206,8 @@ namespace DVDSwarm.Tools.X264
 
 			if (efficiency != EncoderEfficiency.Medium)
 			{
-				s.Append(" --preset " + Utility.ConvertEncoderEfficiencyToName(efficiency));
+				// x264 names its presets in one word: "Very Fast" is veryfast.
+				s.Append(" --preset " + Utility.ConvertEncoderEfficiencyToName(efficiency).Replace(" ", string.Empty).ToLowerInvariant());
 			}
 
 			int subme = Utility.ComputeSubme(quality);
