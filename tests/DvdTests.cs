@@ -70,12 +70,35 @@ namespace DVDSwarm.Tests
             string vob = Path.Combine(dvd, "VIDEO_TS", "VTS_01_1.VOB");
             Media.FFmpeg("-i \"" + vob + "\" -map 0:v -c copy -f mpeg2video \"" + Path.Combine(folder, "video.m2v") + "\"");
             Media.FFmpeg("-i \"" + vob + "\" -map 0:i:0x80 -c copy -f ac3 \"" + Path.Combine(folder, "audio.ac3") + "\"");
-            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "video.m2v")), File.ReadAllBytes(Directory.GetFiles(output, "*0xE0*.M2V").Single()));
-            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "audio.ac3")), File.ReadAllBytes(Directory.GetFiles(output, "*0x80*.AC3").Single()));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "video.m2v")), File.ReadAllBytes(Directory.GetFiles(output, "*0xE0*.m2v").Single()));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "audio.ac3")), File.ReadAllBytes(Directory.GetFiles(output, "*0x80*.ac3").Single()));
             // Six seconds of 16-bit stereo at 48 kHz, and of MPEG audio at 384 kbit/s.
-            Assert.Equal(1152000, new FileInfo(Directory.GetFiles(output, "*0xA0*.PCM").Single()).Length);
-            Assert.Equal(288000, new FileInfo(Directory.GetFiles(output, "*0xC0*.MPA").Single()).Length);
+            Assert.Equal(1152000, new FileInfo(Directory.GetFiles(output, "*0xA0*.pcm").Single()).Length);
+            Assert.Equal(288000, new FileInfo(Directory.GetFiles(output, "*0xC0*.mpa").Single()).Length);
             Assert.Equal(new[] { "60", "120", "180" }, File.ReadAllLines(Directory.GetFiles(output, "* - IfoEdit.txt").Single()));
+
+            // The demuxed video, picked in Add Video Job, brings the AC3 track beside it with the
+            // delay from its name; Add Audio Tracks and Convert Audio list that track too.
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                Media.PickFiles(output, "0xE0", () => Media.ClickMenu(form, "menuItemAddJob"));
+                AudioTrackInfo track = Assert.Single(Assert.Single(form.Jobs).AudioTracks);
+                Assert.Contains("0x80 - AUDIO - AC3", track.Filename);
+                Assert.Equal(0, track.Delay);
+                form.SelectJob(0);
+                Media.Find<ListView>(form, "listViewAudioTracks").Items[0].Selected = true;
+                Media.ClickMenu(form, "menuItemRemoveAudioTrack");
+                Media.PickFiles(output, "AUDIO", () => Media.ClickMenu(form, "menuItemAddAudioTracks"));
+                Assert.Equal(track.Filename, Assert.Single(form.Jobs[0].AudioTracks).Filename);
+            }
+
+            using (ConvertAudioDialog dialog = new ConvertAudioDialog())
+            {
+                dialog.Show();
+                Media.PickFiles(output, "0x80", () => Media.Find<Button>(dialog, "buttonBrowse").PerformClick());
+                Assert.True(Media.Find<ComboBox>(dialog, "comboBoxOutputFormat").Enabled);
+            }
         }
 
         [Fact]
@@ -109,7 +132,7 @@ namespace DVDSwarm.Tests
             }
 
             Assert.True(new FileInfo(Directory.GetFiles(output, "*SUBTITLE*.SUP").Single()).Length > 0);
-            Assert.Single(Directory.GetFiles(output, "*0x80*.AC3"));
+            Assert.Single(Directory.GetFiles(output, "*0x80*.ac3"));
             Assert.Equal(new[] { "00:00:12:00", "00:00:12:00" }, File.ReadAllLines(Directory.GetFiles(output, "* - Scenarist.txt").Single()));
         }
     }

@@ -143,6 +143,35 @@ namespace DVDSwarm.Tests
         }
 
         /// <summary>
+        /// Opens the folder in the file dialog the action opens, as a person would, then picks the
+        /// listed files whose names hold the text and presses Open; with none listed, cancels.
+        /// </summary>
+        internal static void PickFiles(string folder, string text, Action action)
+        {
+            int step = 0;
+            AnswerDialogs<Form>(form =>
+            {
+                form.Controls.OfType<ComboBox>().Where(box => box.GetType() == typeof(ComboBox)).ElementAt(1).Text = step++ == 0 ? folder : string.Empty;
+
+                if (step > 1)
+                {
+                    foreach (ListViewItem item in form.Controls.OfType<ListView>().Single().Items)
+                    {
+                        item.Selected = item.Text.Contains(text);
+                    }
+
+                    if (form.Controls.OfType<ListView>().Single().SelectedItems.Count == 0)
+                    {
+                        form.DialogResult = DialogResult.Cancel;
+                        return;
+                    }
+                }
+
+                form.Controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
+            }, action);
+        }
+
+        /// <summary>
         /// Chooses the folder in the folder dialog the action opens.
         /// </summary>
         internal static void AnswerFolderDialog(string folder, Action action)

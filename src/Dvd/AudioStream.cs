@@ -9,7 +9,7 @@ namespace DVDSwarm.Dvd
     public sealed class AudioStream
     {
         private static readonly string[] CodingModeNames = { "AC3", "Unknown", "MPEG-1", "MPEG-2", "LPCM", "Unknown", "DTS", "Unknown" };
-        private static readonly string[] FileExtensions = { ".AC3", ".BIN", ".MPA", ".MPA", ".PCM", ".BIN", ".DTS", ".BIN" };
+        private static readonly string[] FileExtensions = { ".ac3", ".bin", ".mpa", ".mpa", ".pcm", ".bin", ".dts", ".bin" };
         private static readonly string[] CodeExtensionNames = { "Unspecified", "Normal", "For Visually Impaired", "Director's Comments", "Alternate Director's Comments" };
         private static readonly string[] QuantizationNames = { "16bit", "20bit", "24bit", "Unknown" };
         private static readonly string[] SampleRateNames = { "48Khz", "96Khz", "Unknown", "Unknown" };

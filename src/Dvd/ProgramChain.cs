@@ -432,7 +432,7 @@ namespace DVDSwarm.Dvd
 					fileName.Append(" (Letterboxed-PanScan)");
 				}
 
-				fileName.Append(".M2V");
+				fileName.Append(".m2v");
 
 				return fileName.ToString();
 			}
