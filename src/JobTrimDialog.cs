@@ -14,8 +14,8 @@ namespace DVDSwarm
         SmpteTimecode _trimEnd = null;
         SmpteTimecode _trimStart = null;
         /// <summary>
-        /// Read by FormClosing. buttonOK has DialogResult.OK, so the form starts to close after
-        /// every OK click. This flag is the only thing that can keep it open.
+        /// Read by FormClosing. Cleared by an OK whose timecodes fail the check; until a valid OK
+        /// or Cancel sets it again, the form cannot be closed any other way.
         /// </summary>
         bool canClose = true;
 
@@ -98,12 +98,13 @@ namespace DVDSwarm
                 _trimStart.TotalFrames >= _trimEnd.TotalFrames)
             {
                 MessageBox.Show("End timecode must be greater than the start timecode.", "Invalid Timecode", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                // The form is already closing because of the button's DialogResult. This makes
-                // FormClosing cancel that close.
+                // buttonOK has no DialogResult of its own; only a valid OK sets it below, so
+                // the form stays open for a correction.
                 canClose = false;
                 return;
             }
             canClose = true;
+            DialogResult = DialogResult.OK;
 
         }
 

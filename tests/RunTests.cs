@@ -13,7 +13,7 @@ namespace DVDSwarm.Tests
         {
             string folder = Media.NewFolder();
             string first = Media.MakeSource(folder, "first", 2, 120);
-            string second = Media.MakeSource(folder, "second", 2, 0, 200);
+            string second = Media.MakeSource(folder, "second", 5, 0, 200);
 
             using (Form1 form = new Form1())
             {
@@ -24,6 +24,36 @@ namespace DVDSwarm.Tests
                 JobInfo two = form.AddVideoJob(second);
                 two.AudioTracks[0].OutputFormat = AudioFormat.Ac3;
                 two.AudioTracks[1].OutputFormat = AudioFormat.Flac;
+
+                // The second job is trimmed through the dialog: an end before the start is refused
+                // and the dialog stays open for a correction to 1 s to 4 s.
+                form.SelectJob(1);
+                bool busy = false;
+                int shown = 0;
+                int refused = 0;
+                Media.AnswerDialogs<Form>(dialog =>
+                {
+                    if (!(dialog is JobTrimDialog))
+                    {
+                        refused++;
+                        dialog.DialogResult = DialogResult.OK;
+                    }
+                    else if (!busy)
+                    {
+                        busy = true;
+                        Media.Find<CheckBox>(dialog, "checkBoxTrimToEnd").Checked = false;
+                        Media.Find<NumericUpDown>(dialog, "numericUpDownStartTimecodeSeconds").Value = shown++ == 0 ? 5 : 1;
+                        Media.Find<NumericUpDown>(dialog, "numericUpDownEndTimecodeSeconds").Value = 4;
+                        dialog.BeginInvoke(new Action(() =>
+                        {
+                            Media.Find<Button>(dialog, "buttonOK").PerformClick();
+                            busy = false;
+                        }));
+                    }
+                }, () => Media.ClickMenu(form, "menuItemTrimJob"));
+                Assert.Equal(1, refused);
+                Assert.Equal(2, shown);
+                Assert.Equal(new[] { 30, 120 }, new[] { two.TrimStartTimecode.TotalFrames, two.TrimEndTimecode.TotalFrames });
 
                 // The first job alone into MPEG-4, then what is still queued into Matroska.
                 form.Configuration.ContainerFormat = OutputContainerFormat.Mpeg4;
@@ -48,7 +78,8 @@ namespace DVDSwarm.Tests
                 Assert.InRange(double.Parse(Media.Probe(mp4, "stream=start_time", "-select_streams a:0")), 0.09, 0.13);
                 string mkv = Path.Combine(folder, "second.mkv");
                 Assert.Equal("h264,ac3,flac", Media.Probe(mkv, "stream=codec_name").Replace("\n", ","));
-                Assert.Equal("60", Media.Probe(mkv, "stream=nb_read_frames", "-count_frames -select_streams v:0"));
+                // AviSynth's Trim keeps both end frames: 30 to 120.
+                Assert.Equal("91", Media.Probe(mkv, "stream=nb_read_frames", "-count_frames -select_streams v:0"));
                 Assert.Equal(0.2, double.Parse(Media.Probe(mkv, "stream=start_time", "-select_streams a:1")), 2);
 
                 foreach (string name in new[] { "first", "second" })
