@@ -12,7 +12,7 @@ namespace DVDSwarm.Tests
         public void QueuedJobsEncodeAndMuxIntoTheChosenContainer()
         {
             string folder = Media.NewFolder();
-            string first = Media.MakeSource(folder, "first", 2, 120);
+            string first = Media.MakeSource(folder, "first", 2, -40, 100);
             string second = Media.MakeSource(folder, "second", 5, 0, 200);
 
             using (Form1 form = new Form1())
@@ -20,7 +20,7 @@ namespace DVDSwarm.Tests
                 form.Show();
                 form.Configuration.Throttle = false;
                 JobInfo one = form.AddVideoJob(first);
-                one.AudioTracks[0].OutputFormat = AudioFormat.Aac;
+                one.AudioTracks.ForEach(track => track.OutputFormat = track.Delay < 0 ? AudioFormat.Aac : AudioFormat.Ac3);
                 JobInfo two = form.AddVideoJob(second);
                 two.AudioTracks[0].OutputFormat = AudioFormat.Ac3;
                 two.AudioTracks[1].OutputFormat = AudioFormat.Flac;
@@ -72,10 +72,11 @@ namespace DVDSwarm.Tests
                 Media.WaitFor(() => File.Exists(shutdownLog));
 
                 string mp4 = Path.Combine(folder, "first.mp4");
-                Assert.Equal("h264,aac", Media.Probe(mp4, "stream=codec_name").Replace("\n", ","));
                 Assert.Equal("60", Media.Probe(mp4, "stream=nb_frames", "-select_streams v:0"));
-                // The AAC encoder's priming samples start the track 21 ms early.
-                Assert.InRange(double.Parse(Media.Probe(mp4, "stream=start_time", "-select_streams a:0")), 0.09, 0.13);
+                // The AAC track's -40 ms delays the video by 40 ms instead, and the AC3 track by
+                // 140 ms.
+                string[] streams = Media.Probe(mp4, "stream=codec_name,start_time").Split('\n');
+                Assert.Equal(new[] { "aac 0.000000", "ac3 0.140000", "h264 0.040000" }, Enumerable.Range(0, 3).Select(i => streams[2 * i] + " " + streams[2 * i + 1]).OrderBy(stream => stream));
                 string mkv = Path.Combine(folder, "second.mkv");
                 Assert.Equal("h264,ac3,flac", Media.Probe(mkv, "stream=codec_name").Replace("\n", ","));
                 // AviSynth's Trim keeps both end frames: 30 to 120.
