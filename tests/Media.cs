@@ -135,11 +135,7 @@ namespace DVDSwarm.Tests
         /// </summary>
         internal static void AnswerFileDialog(string filename, Action action)
         {
-            AnswerDialogs<Form>(form =>
-            {
-                form.Controls.OfType<ComboBox>().Where(box => box.GetType() == typeof(ComboBox)).ElementAt(1).Text = filename;
-                form.Controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
-            }, action);
+            AnswerDialogs<Form>(form => TypeAndOpen(form, filename), action);
         }
 
         /// <summary>
@@ -148,27 +144,42 @@ namespace DVDSwarm.Tests
         /// </summary>
         internal static void PickFiles(string folder, string text, Action action)
         {
-            int step = 0;
+            bool opened = false;
             AnswerDialogs<Form>(form =>
             {
-                form.Controls.OfType<ComboBox>().Where(box => box.GetType() == typeof(ComboBox)).ElementAt(1).Text = step++ == 0 ? folder : string.Empty;
-
-                if (step > 1)
+                if (!opened)
                 {
-                    foreach (ListViewItem item in form.Controls.OfType<ListView>().Single().Items)
-                    {
-                        item.Selected = item.Text.Contains(text);
-                    }
-
-                    if (form.Controls.OfType<ListView>().Single().SelectedItems.Count == 0)
-                    {
-                        form.DialogResult = DialogResult.Cancel;
-                        return;
-                    }
+                    opened = true;
+                    TypeAndOpen(form, folder);
+                    return;
                 }
 
-                form.Controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
+                ListView files = form.Controls.OfType<ListView>().Single();
+
+                foreach (ListViewItem item in files.Items)
+                {
+                    item.Selected = item.Text.Contains(text);
+                }
+
+                if (files.SelectedItems.Count == 0)
+                {
+                    form.DialogResult = DialogResult.Cancel;
+                    return;
+                }
+
+                PressOpen(form);
             }, action);
+        }
+
+        private static void TypeAndOpen(Form form, string name)
+        {
+            form.Controls.OfType<ComboBox>().Where(box => box.GetType() == typeof(ComboBox)).ElementAt(1).Text = name;
+            PressOpen(form);
+        }
+
+        private static void PressOpen(Form form)
+        {
+            form.Controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
         }
 
         /// <summary>
