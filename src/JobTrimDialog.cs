@@ -70,8 +70,11 @@ namespace DVDSwarm
 
         private void buttonCancel_Click(object sender, EventArgs e)
         {
-            // Clears the flag left by a failed OK, so Cancel always closes the dialog.
+            // Clears the flag left by a failed OK before closing, so Cancel always closes the
+            // dialog at once. buttonCancel has no DialogResult of its own, as FormClosing could
+            // run before this handler.
             canClose = true;
+            DialogResult = DialogResult.Cancel;
         }
 
 

@@ -25,12 +25,15 @@ namespace DVDSwarm.Tests
                 two.AudioTracks[0].OutputFormat = AudioFormat.Ac3;
                 two.AudioTracks[1].OutputFormat = AudioFormat.Flac;
 
-                // The second job is trimmed through the dialog: an end before the start is refused
-                // and the dialog stays open for a correction to 1 s to 4 s.
+                // The second job is trimmed through the dialog: an end before the start is refused,
+                // the dialog stays open and one Cancel closes it, leaving the job untrimmed. Opened
+                // again, the dialog shows that and takes 1 s to 4 s.
                 form.SelectJob(1);
                 bool busy = false;
-                int shown = 0;
+                JobTrimDialog refusing = null;
                 int refused = 0;
+                int cancels = 0;
+                bool untrimmedShown = false;
                 Media.AnswerDialogs<Form>(dialog =>
                 {
                     if (!(dialog is JobTrimDialog))
@@ -41,18 +44,36 @@ namespace DVDSwarm.Tests
                     else if (!busy)
                     {
                         busy = true;
-                        Media.Find<CheckBox>(dialog, "checkBoxTrimToEnd").Checked = false;
-                        Media.Find<NumericUpDown>(dialog, "numericUpDownStartTimecodeSeconds").Value = shown++ == 0 ? 5 : 1;
-                        Media.Find<NumericUpDown>(dialog, "numericUpDownEndTimecodeSeconds").Value = 4;
+                        CheckBox toEnd = Media.Find<CheckBox>(dialog, "checkBoxTrimToEnd");
+                        NumericUpDown start = Media.Find<NumericUpDown>(dialog, "numericUpDownStartTimecodeSeconds");
+                        string button = "buttonOK";
+                        if (dialog == refusing)
+                        {
+                            cancels++;
+                            button = "buttonCancel";
+                        }
+                        else
+                        {
+                            untrimmedShown = refusing != null && toEnd.Checked && start.Value == 0;
+                            start.Value = refusing == null ? 5 : 1;
+                            refusing = refusing ?? (JobTrimDialog)dialog;
+                            toEnd.Checked = false;
+                            Media.Find<NumericUpDown>(dialog, "numericUpDownEndTimecodeSeconds").Value = 4;
+                        }
                         dialog.BeginInvoke(new Action(() =>
                         {
-                            Media.Find<Button>(dialog, "buttonOK").PerformClick();
+                            Media.Find<Button>(dialog, button).PerformClick();
                             busy = false;
                         }));
                     }
-                }, () => Media.ClickMenu(form, "menuItemTrimJob"));
+                }, () =>
+                {
+                    Media.ClickMenu(form, "menuItemTrimJob");
+                    Media.ClickMenu(form, "menuItemTrimJob");
+                });
                 Assert.Equal(1, refused);
-                Assert.Equal(2, shown);
+                Assert.Equal(1, cancels);
+                Assert.True(untrimmedShown);
                 Assert.Equal(new[] { 30, 120 }, new[] { two.TrimStartTimecode.TotalFrames, two.TrimEndTimecode.TotalFrames });
 
                 // The first job alone into MPEG-4, then what is still queued into Matroska.
