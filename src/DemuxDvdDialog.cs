@@ -194,8 +194,9 @@ namespace DVDSwarm
       /// </summary>
       private void RestoreSourceTreeSelection()
       {
-         // This assumes both selection indexes point at an existing title and program node. With a
-         // value of -1, for example when no DVD is open, the indexer throws.
+         // With no DVD open both selection indexes are -1 and there is no node to restore.
+         if ((_selectedTitleSetIndex == -1) || (_selectedProgramChainIndex == -1))
+            return;
          treeViewTitleSets.SelectedNode =
             treeViewTitleSets.Nodes[_selectedTitleSetIndex].Nodes[_selectedProgramChainIndex];
          treeViewTitleSets.SelectedNode.ExpandAll();
@@ -255,12 +256,13 @@ namespace DVDSwarm
       /// </summary>
       private void UncheckSubtitles()
       {
-         // The model is cleared first for every chain, so subtitles without a tree node are
-         // cleared too. The tree pass below then only updates the checkboxes.
-         for (int tsIdx = 0; tsIdx < _dvd.TitleSets.Length; tsIdx++)
-            for (int pgcIdx = 0; pgcIdx < _dvd.TitleSets[tsIdx].ProgramChains.Length; pgcIdx++)
-               for (int subIdx = 0; subIdx < _dvd.TitleSets[tsIdx].ProgramChains[pgcIdx].Subtitles.Length; subIdx++)
-                  _dvd.TitleSets[tsIdx].ProgramChains[pgcIdx].Subtitles[subIdx].Checked = false;
+         // The model is cleared first for every chain of an open DVD, so subtitles without a tree
+         // node are cleared too. The tree pass below then only updates the checkboxes.
+         if (_dvd != null)
+            for (int tsIdx = 0; tsIdx < _dvd.TitleSets.Length; tsIdx++)
+               for (int pgcIdx = 0; pgcIdx < _dvd.TitleSets[tsIdx].ProgramChains.Length; pgcIdx++)
+                  for (int subIdx = 0; subIdx < _dvd.TitleSets[tsIdx].ProgramChains[pgcIdx].Subtitles.Length; subIdx++)
+                     _dvd.TitleSets[tsIdx].ProgramChains[pgcIdx].Subtitles[subIdx].Checked = false;
 
          treeViewTitleSets.BeginUpdate();
          for (int i = 0; i < treeViewTitleSets.Nodes.Count; i++)
@@ -561,11 +563,12 @@ namespace DVDSwarm
 
          // The reader gets a path that ends in a backslash and points at the folder that holds
          // VIDEO_TS.IFO. Collapsing "\\" handles a selected drive root such as "D:\", which would
-         // otherwise become "D:\\".
+         // otherwise become "D:\\"; the first two characters are kept, so a network path such as
+         // "\\server\share" keeps its leading "\\".
          _dvdSourcePath = browse.SelectedPath + @"\";
          if (File.Exists(browse.SelectedPath + @"\VIDEO_TS\VIDEO_TS.IFO"))
             _dvdSourcePath += @"VIDEO_TS\";
-         _dvdSourcePath = _dvdSourcePath.Replace(@"\\", @"\");
+         _dvdSourcePath = _dvdSourcePath.Substring(0, 2) + _dvdSourcePath.Substring(2).Replace(@"\\", @"\");
          _dvd = new IfoReader(_dvdSourcePath);
          labelDvdRegions.Text = "Region: " + _dvd.RegionString;
          textBoxDvdSourcePath.Text = _dvdSourcePath;
@@ -586,11 +589,12 @@ namespace DVDSwarm
          _selectedTitleSetIndex = _dvd.MainTitleSetId - 1;
          _selectedProgramChainIndex = _dvd.MainProgramChainId - 1;
          // The selection is set in code, so NodeMouseClick does not fire. UpdateMenus and
-         // UpdateSourceDetails ran earlier with the old indexes, so the chapters icon and the
-         // details label do not reflect this selection yet.
+         // UpdateSourceDetails run again so the chapters icon and the details label show it.
          treeViewTitleSets.SelectedNode = treeViewTitleSets.Nodes[_selectedTitleSetIndex].Nodes[_selectedProgramChainIndex];
          treeViewTitleSets.SelectedNode.EnsureVisible();
          treeViewTitleSets.Focus();
+         this.UpdateMenus();
+         this.UpdateSourceDetails();
 
          // close folder browser
          buttonBrowseDvdSourcePath.Visible = false;

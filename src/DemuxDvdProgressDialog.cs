@@ -333,6 +333,7 @@ namespace DVDSwarm
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Demuxing DVD";
             this.Shown += new System.EventHandler(this.DemuxDvdProgressDialog_Shown);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.DemuxDvdProgressDialog_FormClosing);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -359,6 +360,17 @@ namespace DVDSwarm
             // The demuxer starts only when the dialog is first shown, so the window and its handle
             // exist before Invoke is called.
             ExecuteDemuxer();
+        }
+
+        private void DemuxDvdProgressDialog_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing the window while the demuxer runs cancels it as the Cancel button does; the
+            // dialog closes once the demuxer reports completion and the status is known.
+            if (_status == JobStatus.Inactive && _dvdDemuxerBackgroundWorker != null)
+            {
+                e.Cancel = true;
+                CancelDemux();
+            }
         }
 
         #region Timer

@@ -55,8 +55,10 @@ namespace DVDSwarm
         private void copyToolStripMenuItem_Click(object sender, EventArgs e)
         {
             Clipboard.Clear();
-            // Copies the text exactly as passed to Chapters, not the list rows.
-            Clipboard.SetText(this._chapters);
+            // Copies the text exactly as passed to Chapters, not the list rows; with none there is
+            // nothing to copy.
+            if (!string.IsNullOrEmpty(this._chapters))
+                Clipboard.SetText(this._chapters);
         }
 
         #region Windows Form Designer generated code

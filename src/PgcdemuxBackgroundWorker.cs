@@ -90,8 +90,9 @@ namespace DVDSwarm
             {
                 sb.Append(" -sub");
             }
-            // Both paths are quoted so that paths with spaces each stay a single argument.
-            sb.Append(" \"" + _sourceFilename + "\" \"" + _outputPath + "\"");
+            // Both paths are quoted so that paths with spaces each stay a single argument. A
+            // trailing backslash is doubled so it does not escape the closing quote.
+            sb.Append(" \"" + _sourceFilename + "\" \"" + (_outputPath.EndsWith("\\") ? _outputPath + "\\" : _outputPath) + "\"");
 
             _arguments = sb.ToString();
         }
@@ -155,22 +156,26 @@ namespace DVDSwarm
 
         #endregion Properties 
 
-        #region Methods (5) 
+        #region Methods (6) 
 
         // Public Methods (2) 
 
         public void Cancel()
         {
             // Status is set before Kill so that DoWork, returning from WaitForExit, takes the
-            // failure path and cleans up.
-            if (_worker != null && _process != null)
+            // failure path, cleans up and closes the process. Only a started job is cancelled; a
+            // process not yet started or already exited has nothing to kill.
+            if (_worker != null && _process != null && _status == JobStatus.Started)
             {
                 _status = JobStatus.Canceled;
                 _worker.CancelAsync();
-                _process.Kill();
-                _process.Close();
-                _process.Dispose();
-                _process = null;
+                try
+                {
+                    _process.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
         }
 
@@ -180,10 +185,11 @@ namespace DVDSwarm
             _worker = new System.ComponentModel.BackgroundWorker();
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += new System.ComponentModel.DoWorkEventHandler(worker_DoWork);
+            _worker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             _worker.RunWorkerAsync();
         }
 
-        // Private Methods (3) 
+        // Private Methods (4) 
 
         private void CleanupFiles()
         {
@@ -267,6 +273,7 @@ namespace DVDSwarm
             _process.Start();
 
             _process.WaitForExit();
+            _process.Dispose();
 
             // A missing log counts as failure because the success path parses it.
             if (_status == JobStatus.Canceled || !File.Exists(_outputPath + "\\LogFile.txt"))
@@ -355,6 +362,17 @@ namespace DVDSwarm
 
                 CleanupFiles();
 
+                OnCompleted();
+            }
+        }
+
+        private void worker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, e.g. the tool failing to start, ends the job as failed and
+            // still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Failed;
                 OnCompleted();
             }
         }

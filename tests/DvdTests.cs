@@ -38,6 +38,16 @@ namespace DVDSwarm.Tests
             string folder = Media.NewFolder();
             string dvd = Media.MakeDvd(folder, false);
             string output = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName;
+            // With no DVD open, the tree's context menu commands have nothing to change.
+            using (DemuxDvdDialog dialog = new DemuxDvdDialog(new ConfigurationInfo()))
+            {
+                dialog.Show();
+                foreach (string item in new[] { "contextMenuItemTitleSetsSelectAll", "contextMenuItemTitleSetsSelecNone", "contextMenuItemTitleSetsUncheckSubtitles" })
+                {
+                    Media.Find<TreeView>(dialog, "treeViewTitleSets").ContextMenuStrip.Items[item].PerformClick();
+                }
+            }
+
             // With the preference set, the French and German tracks open unchecked.
             using (DemuxDvdDialog dialog = OpenDvd(new ConfigurationInfo { UncheckNonEnglishAudioTracks = true }, dvd, output))
             {
@@ -50,6 +60,9 @@ namespace DVDSwarm.Tests
             {
                 IfoReader reader = dialog.DvdInfo;
                 Assert.Equal("Region: 1, 2, 3, 4, 5, 6, 7, 8", Media.Find<Label>(dialog, "labelDvdRegions").Text);
+                // The main program chain is selected, with its details and chapters icon shown.
+                Assert.StartsWith("3 Chapters,  ", Media.Find<Label>(dialog, "labelTitleSetDetails").Text);
+                Assert.True(Media.Find<PictureBox>(dialog, "pictureBoxChapters").Visible);
                 TitleSet title = Assert.Single(reader.TitleSets);
                 Assert.Equal("NTSC", title.VideoStandard);
                 Assert.Equal(VideoAspectRatio.Aspect_1_33, title.VideoAspectRatio);
@@ -65,6 +78,15 @@ namespace DVDSwarm.Tests
                 Assert.Contains("LPCM,  2ch,  German  [A0]", programNode.Nodes[3].Text);
 
                 Demux(dialog);
+
+                // Closing the progress window as soon as it shows cancels the demux, and the
+                // window waits for the demuxer to stop.
+                using (DemuxDvdProgressDialog progress = new DemuxDvdProgressDialog(reader, Directory.CreateDirectory(Path.Combine(folder, "cancelled")).FullName))
+                {
+                    progress.Shown += (sender, e) => progress.Close();
+                    progress.ShowDialog();
+                    Assert.Equal(JobStatus.Cancelled, progress.Status);
+                }
             }
 
             string vob = Path.Combine(dvd, "VIDEO_TS", "VTS_01_1.VOB");

@@ -13,8 +13,8 @@ namespace DVDSwarm.Dvd
 		private IfoReader _dvd = null;
 
 		/// <summary>
-		/// Created on the worker thread in worker_DoWork, so it stays null until Start has run the
-		/// worker; the pass-through properties below throw until then.
+		/// Created by Start before the worker runs, so a Cancel or Pause right after Start reaches
+		/// it; the pass-through properties below throw until Start.
 		/// </summary>
 		private Demuxer _dvdDemuxer = null;
 
@@ -39,10 +39,6 @@ namespace DVDSwarm.Dvd
 		/// <param name="e">Class object containing event data.</param>
 		private void worker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			// create new dvd demuxer object before the status says Active, since readers of an
-			// active worker go through to the demuxer
-			_dvdDemuxer = new Demuxer(_dvd, _outputPath);
-
 			// update thread status
 			_status = JobStatus.Active;
 
@@ -67,6 +63,19 @@ namespace DVDSwarm.Dvd
 
 			// raise event to notify handle
 			this.OnCompleted();
+		}
+
+		/// <summary>
+		/// Ends the job as failed when the demuxer throws, e.g. on a full disk, and still raises
+		/// Completed.
+		/// </summary>
+		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			if (e.Error != null)
+			{
+				_status = JobStatus.Failed;
+				this.OnCompleted();
+			}
 		}
 
 		#region constructors
@@ -345,8 +354,7 @@ namespace DVDSwarm.Dvd
 		/// </summary>
 		public void Cancel()
 		{
-			// Ignored before Start or before the worker has built the demuxer, so an early cancel
-			// is silently lost.
+			// Ignored before Start; from Start on the demuxer exists and keeps the request.
 			if (_worker != null && _dvdDemuxer != null)
 			{
 				// cancel thread
@@ -359,8 +367,7 @@ namespace DVDSwarm.Dvd
 		/// </summary>
 		public void Pause()
 		{
-			// Unlike Cancel, this has no null guard and throws if called before the worker has
-			// created the demuxer.
+			// Unlike Cancel, this has no null guard and throws if called before Start.
 			_dvdDemuxer.Pause();
 		}
 
@@ -377,6 +384,11 @@ namespace DVDSwarm.Dvd
 
 			// add event handle for thread dowork
 			_worker.DoWork += new DoWorkEventHandler(this.worker_DoWork);
+			_worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.worker_RunWorkerCompleted);
+
+			// create new dvd demuxer object before the worker runs, since readers of an active
+			// worker go through to the demuxer
+			_dvdDemuxer = new Demuxer(_dvd, _outputPath);
 
 			// run worker thread
 			_worker.RunWorkerAsync();
