@@ -526,13 +526,12 @@ namespace DVDSwarm
 
                     if (lineFields.Length == 4)
                     {
-                        // Drops the '%' and the character before it, e.g. "96.5%" gives "96." and
-                        // parses as 96. This only affects later "Film" lines, since the type is
-                        // read only from three-field lines.
-                        Double.TryParse(lineFields[3].Substring(0, lineFields[3].IndexOf('%') - 1), out _videoTypePercentage);
+                        // Drops the '%', e.g. "96.5%" gives 96.5.
+                        Double.TryParse(lineFields[3].TrimEnd('%'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _videoTypePercentage);
                     }
 
-                    if (lineFields.Length == 3)
+                    // The type is the third field, with or without a percentage after it.
+                    if (lineFields.Length >= 3)
                     {
                         if (lineFields[2] == "PAL")
                         {
@@ -589,6 +588,7 @@ namespace DVDSwarm
             {
                 _worker.WorkerSupportsCancellation = true;
                 _worker.DoWork += worker_DoWork;
+                _worker.RunWorkerCompleted += worker_RunWorkerCompleted;
                 _worker.RunWorkerAsync();
             }
         }
@@ -599,9 +599,8 @@ namespace DVDSwarm
         {
             if (Completed != null && _worker != null)
             {
-                // Milliseconds is only the millisecond component of the interval, not the total,
-                // so the 50 ms spacing between events is approximate.
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                // Keeps events at least 50 ms apart.
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                 {
                     Thread.Sleep(50);
                 }
@@ -617,7 +616,7 @@ namespace DVDSwarm
         {
             if (Progress != null && _worker != null)
             {
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                 {
                     Thread.Sleep(50);
                 }
@@ -633,7 +632,7 @@ namespace DVDSwarm
         {
             if (Started != null && _worker != null)
             {
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                 {
                     Thread.Sleep(50);
                 }
@@ -677,8 +676,8 @@ namespace DVDSwarm
             _process.BeginOutputReadLine();
 
             // Polls every 100 ms until cancelled, until the output files report completion, or
-            // until no process named "DGIndex" is running, whichever comes first.
-            while (!_cancelled && !IsFinished() && Process.GetProcessesByName("DGIndex").Length > 0)
+            // until the started indexer has exited, whichever comes first.
+            while (!_cancelled && !IsFinished() && !_process.HasExited)
             {
                 Thread.Sleep(100);
             }
@@ -711,6 +710,18 @@ namespace DVDSwarm
 
             _hasExited = true;
             OnCompleted();
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, such as the indexer failing to start, ends the run with an
+            // error and still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Error;
+                _hasExited = true;
+                OnCompleted();
+            }
         }
     }
 }

@@ -450,25 +450,24 @@ namespace DVDSwarm
         /// </summary>
         private JobStatus RunStep(Action<EventHandler> completed, Action start, Action cancel, Func<JobStatus> status)
         {
-            using (ManualResetEvent done = new ManualResetEvent(false))
+            // Not disposed: a cancelled step may still raise Completed after the wait below ends.
+            ManualResetEvent done = new ManualResetEvent(false);
+            completed((sender, e) => done.Set());
+            _cancelStep = cancel;
+            start();
+
+            while (!done.WaitOne(250))
             {
-                completed((sender, e) => done.Set());
-                _cancelStep = cancel;
-                start();
-
-                while (!done.WaitOne(250))
+                if (_cancelRun)
                 {
-                    if (_cancelRun)
-                    {
-                        cancel();
-                        // A killed tool can end its worker without raising Completed.
-                        done.WaitOne(5000);
-                        break;
-                    }
+                    cancel();
+                    // The killed tool's worker raises Completed once the tool has gone.
+                    done.WaitOne(5000);
+                    break;
                 }
-
-                _cancelStep = null;
             }
+
+            _cancelStep = null;
 
             return _cancelRun ? JobStatus.Cancelled : status();
         }

@@ -148,9 +148,9 @@ namespace DVDSwarm
 
             //video 1
             _arguments.Append("-add \"" + _sourceFilename + "#1:fps=");
-            // The frame rate is written with exactly three decimals, so a 29.97 rate appears as
-            // fps=29.970.
-            _arguments.Append(Utility.ConvertVideoFramerateToValue(_sourceFramerate, true).ToString("0.000") + "\"");
+            // The frame rate is written with exactly three decimals and a decimal point in any
+            // locale, so a 29.97 rate appears as fps=29.970.
+            _arguments.Append(Utility.ConvertVideoFramerateToValue(_sourceFramerate, true).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + "\"");
             if (isNegative)
             {
                 // When some audio had to start before the video, the video track itself is delayed
@@ -181,17 +181,22 @@ namespace DVDSwarm
 
         public void Cancel()
         {
-            if (_worker != null && _process != null)
+            if (_worker != null && _process != null && _status == JobStatus.Active)
             {
                 _status = JobStatus.Cancelled;
                 _worker.CancelAsync();
                 // Output reading is stopped and the handler removed before Kill, so no more
                 // progress lines are handled for the dying process.
-                _process.CancelOutputRead();
-                _process.OutputDataReceived -= new DataReceivedEventHandler(process_OutputDataReceived);
-                _process.Kill();
-                _process.Dispose();
-                _process = null;
+                try
+                {
+                    _process.CancelOutputRead();
+                    _process.OutputDataReceived -= new DataReceivedEventHandler(process_OutputDataReceived);
+                    _process.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process has already exited; DoWork closes it.
+                }
             }
         }
 
@@ -200,6 +205,7 @@ namespace DVDSwarm
             _worker = new BackgroundWorker();
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+            _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             _worker.RunWorkerAsync();
         }
 
@@ -216,7 +222,7 @@ namespace DVDSwarm
             {
                 // Make sure at least 50 milliseconds have passed since
                 // the last event was raised (If it was raised).
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                     Thread.Sleep(50);
 
                 _lastRaisedDateTime = DateTime.Now;
@@ -235,7 +241,7 @@ namespace DVDSwarm
             {
                 // Make sure at least 50 milliseconds have passed since
                 // the last event was raised (If it was raised).
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                     Thread.Sleep(50);
 
                 _lastRaisedDateTime = DateTime.Now;
@@ -254,7 +260,7 @@ namespace DVDSwarm
             {
                 // Make sure at least 50 milliseconds have passed since
                 // the last event was raised (If it was raised).
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                     Thread.Sleep(50);
 
                 _lastRaisedDateTime = DateTime.Now;
@@ -315,7 +321,20 @@ namespace DVDSwarm
                     _status = JobStatus.Completed;
             }
 
+            _process.Dispose();
+
             this.OnCompleted();
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, such as the tool failing to start, ends the job as failed and
+            // still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Failed;
+                this.OnCompleted();
+            }
         }
 
         #endregion EventHandlers

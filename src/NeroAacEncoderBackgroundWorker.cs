@@ -103,15 +103,20 @@ namespace DVDSwarm
         /// </summary>
         public void Cancel()
         {
-            if (_worker != null && _process != null)
+            if (_worker != null && _process != null && _status == JobStatus.Running)
             {
                 _status = JobStatus.Canceled;
                 _worker.CancelAsync();
-                _process.CancelErrorRead();
-                _process.ErrorDataReceived -= process_ErrorDataReceived;
-                _process.Kill();
-                _process.Dispose();
-                _process = null;
+                try
+                {
+                    _process.CancelErrorRead();
+                    _process.ErrorDataReceived -= process_ErrorDataReceived;
+                    _process.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process has already exited; DoWork closes it.
+                }
             }
         }
 
@@ -122,6 +127,7 @@ namespace DVDSwarm
                               WorkerSupportsCancellation = true
                           };
             _worker.DoWork += _worker_DoWork;
+            _worker.RunWorkerCompleted += worker_RunWorkerCompleted;
             _worker.RunWorkerAsync();
         }
 
@@ -131,7 +137,7 @@ namespace DVDSwarm
         {
             if (Completed != null && _worker != null)
             {
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                 {
                     Thread.Sleep(50);
                 }
@@ -147,7 +153,7 @@ namespace DVDSwarm
         {
             if (Progress != null && _worker != null)
             {
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                 {
                     Thread.Sleep(50);
                 }
@@ -163,7 +169,7 @@ namespace DVDSwarm
         {
             if (Started != null && _worker != null)
             {
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                 {
                     Thread.Sleep(50);
                 }
@@ -237,7 +243,20 @@ namespace DVDSwarm
                 }
             }
 
+            _process.Dispose();
+
             OnCompleted();
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, such as the tool failing to start, ends the job as failed and
+            // still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Error;
+                OnCompleted();
+            }
         }
     }
 }

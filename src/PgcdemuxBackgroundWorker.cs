@@ -115,7 +115,7 @@ namespace DVDSwarm
             {
                 // Make sure UI has time to update (on slow systems, these progress
                 // messages might get overwhelmened).
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                 {
                     Thread.Sleep(50);
                 }

@@ -88,16 +88,21 @@ namespace DVDSwarm
 
         public void Cancel()
         {
-            if (_worker != null && _process != null)
+            if (_worker != null && _process != null && _status == JobStatus.Busy)
             {
                 // Status is set to Cancelled before the process is killed, so when WaitForExit
                 // returns in worker_DoWork the Busy check fails and the status is not overwritten
                 // with Complete or Error.
                 _status = FicSprout.Bacicworx.IO.JobStatus.Cancelled;
                 _worker.CancelAsync();
-                _process.Kill();
-                _process.Dispose();
-                _process = null;
+                try
+                {
+                    _process.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process has already exited; DoWork closes it.
+                }
             }
         }
 
@@ -106,6 +111,7 @@ namespace DVDSwarm
             _worker = new BackgroundWorker();
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+            _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             _worker.RunWorkerAsync();
         }
 
@@ -122,7 +128,7 @@ namespace DVDSwarm
             {
                 // Make sure at least 50 milliseconds have passed since
                 // the last event was raised (If it was raised).
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                     Thread.Sleep(50);
 
                 _lastRaisedDateTime = DateTime.Now;
@@ -141,7 +147,7 @@ namespace DVDSwarm
             {
                 // Make sure at least 50 milliseconds have passed since
                 // the last event was raised (If it was raised).
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
                     Thread.Sleep(50);
 
                 _lastRaisedDateTime = DateTime.Now;
@@ -185,7 +191,20 @@ namespace DVDSwarm
                     _status = JobStatus.Complete;
             }
 
+            _process.Dispose();
+
             this.OnCompleted();
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, such as the tool failing to start, ends the job as failed and
+            // still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Error;
+                this.OnCompleted();
+            }
         }
 
         #endregion EventHandlers

@@ -36,6 +36,14 @@ namespace DVDSwarm.Tests
                 File.Copy(source, Path.ChangeExtension(source, "mpg"));
                 Media.AnswerDialogs(DialogResult.OK, () => Assert.Null(form.AddVideoJob(Path.ChangeExtension(source, "mpg"))));
                 Assert.Single(form.Jobs);
+
+                // Index files already beside a source are read instead of indexing it again; a
+                // film type line with its percentage gives film.
+                string film = Media.MakeSource(folder, "film", 1);
+                string index = Path.ChangeExtension(film, null);
+                Media.Run(Path.Combine(Application.StartupPath, "Tools", "DGIndex.exe"), "-i \"" + film + "\" -o \"" + index + "\" -exit");
+                File.WriteAllText(index + ".log", File.ReadAllText(index + ".log").Replace("Video Type: NTSC", "Video Type: Film 100%"));
+                Assert.Equal(VideoType.NtscFilm, form.AddVideoJob(film).VideoType);
             }
         }
     

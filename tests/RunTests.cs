@@ -76,7 +76,9 @@ namespace DVDSwarm.Tests
                 Assert.True(untrimmedShown);
                 Assert.Equal(new[] { 30, 120 }, new[] { two.TrimStartTimecode.TotalFrames, two.TrimEndTimecode.TotalFrames });
 
-                // The first job alone into MPEG-4, then what is still queued into Matroska.
+                // The first job alone into MPEG-4, then what is still queued into Matroska, under a
+                // locale whose decimal separator is a comma.
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
                 form.Configuration.ContainerFormat = OutputContainerFormat.Mpeg4;
                 form.SelectJob(0);
                 form.RunJobs(JobRunMode.SingleJobRun);
@@ -89,6 +91,7 @@ namespace DVDSwarm.Tests
                 File.Delete(shutdownLog);
                 form.RunJobs(JobRunMode.MultiJobRun);
                 form.WaitForRun();
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null;
                 Assert.Equal(JobStatus.Completed, two.Status);
                 Media.WaitFor(() => File.Exists(shutdownLog));
 
@@ -131,6 +134,23 @@ namespace DVDSwarm.Tests
                 Assert.Equal(JobStatus.Cancelled, job.Status);
                 Assert.Equal(JobRunMode.Ended, form.RunMode);
                 Assert.Equal(new[] { source }, Directory.GetFiles(folder, "long.*"));
+
+                // A video encoder that cannot start fails the job and ends the run.
+                string x264 = Path.Combine(Application.StartupPath, "Tools", "x264.exe");
+                Media.Run("chmod", "-x \"" + x264 + "\"");
+                try
+                {
+                    form.RunJobs(JobRunMode.SingleJobRun);
+                    Media.WaitFor(() => form.RunMode == JobRunMode.Ended, 30);
+                }
+                finally
+                {
+                    Media.Run("chmod", "+x \"" + x264 + "\"");
+                    form.CancelRun();
+                    form.WaitForRun();
+                }
+
+                Assert.Equal(JobStatus.Failed, job.Status);
             }
         }
     

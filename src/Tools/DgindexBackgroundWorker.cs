@@ -581,12 +581,12 @@ namespace DVDSwarm.Tools
 
 					if (splitLine.Length == 4)
 					{
-						// The character just before '%' is dropped too. Example: "Video Type: Film
-						// 96.25%" gives "96.2", which parses as 96.2.
-						double.TryParse(splitLine[3].Substring(0, splitLine[3].IndexOf('%') - 1), out _videoTypePercentage);
+						// Example: "Video Type: Film 96.25%" gives 96.25.
+						double.TryParse(splitLine[3].TrimEnd('%'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _videoTypePercentage);
 					}
 
-					if (splitLine.Length == 3)
+					// The type is the third token, with or without a percentage after it.
+					if (splitLine.Length >= 3)
 					{
 						if (splitLine[2] == "PAL")
 						{
@@ -644,6 +644,7 @@ namespace DVDSwarm.Tools
 			{
 				_worker.WorkerSupportsCancellation = true;
 				_worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+				_worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
 				_worker.RunWorkerAsync();
 			}
 		}
@@ -736,10 +737,9 @@ namespace DVDSwarm.Tools
 			_process.Start();
 			_process.BeginOutputReadLine();
 
-			// Polls every 100 ms until cancelled, until both files report completion, or until no
-			// process named "DGIndex" remains. That name is fixed and does not come from
-			// _appFilename.
-			while (!_cancelled && !IsFinished() && Process.GetProcessesByName("DGIndex").Length > 0)
+			// Polls every 100 ms until cancelled, until both files report completion, or until the
+			// started tool has exited.
+			while (!_cancelled && !IsFinished() && !_process.HasExited)
 			{
 				Thread.Sleep(100);
 			}
@@ -773,6 +773,20 @@ namespace DVDSwarm.Tools
 
 			_hasExited = true;
 			OnCompleted();
+		}
+
+		/// <summary>
+		/// An exception in worker_DoWork, such as the tool failing to start or a bad d2v token,
+		/// ends the run as failed and still raises Completed.
+		/// </summary>
+		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			if (e.Error != null)
+			{
+				_status = JobStatus.Failed;
+				_hasExited = true;
+				OnCompleted();
+			}
 		}
 
 		#endregion Private Methods

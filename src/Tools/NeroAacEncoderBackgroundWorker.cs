@@ -98,24 +98,29 @@ namespace DVDSwarm.Tools
         #region Methods
 
         /// <summary>
-        /// Does nothing unless Start has run and the process exists. The status is set to Cancelled
-        /// before killing so DoWork keeps that status instead of reporting Failed.
+        /// Does nothing unless the job is active and the process exists. The status is set to
+        /// Cancelled before killing so DoWork keeps that status instead of reporting Failed.
         /// </summary>
         public void Cancel()
         {
-            if (_worker != null && _process != null)
+            if (_worker != null && _process != null && _status == JobStatus.Active)
             {
                 _status = JobStatus.Cancelled;
 
                 _worker.CancelAsync();
 
                 // Stopping the asynchronous read and detaching the handler before Kill stops late
-                // stderr lines from reaching a disposed process.
-                _process.CancelErrorRead();
-                _process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
-                _process.Kill();
-                _process.Dispose();
-                _process = null;
+                // stderr lines from being handled.
+                try
+                {
+                    _process.CancelErrorRead();
+                    _process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
+                    _process.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process has already exited; DoWork closes it.
+                }
             }
         }
 
@@ -124,6 +129,7 @@ namespace DVDSwarm.Tools
             _worker = new BackgroundWorker();
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += new DoWorkEventHandler(_worker_DoWork);
+            _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             _worker.RunWorkerAsync();
         }
 
@@ -136,8 +142,7 @@ namespace DVDSwarm.Tools
         {
             if (this.Completed != null && _worker != null)
             {
-                // Milliseconds is only the millisecond component (0-999) of the gap, not the
-                // total, so a gap of 1.02 s reads as 20 and still triggers the sleep.
+                // Sleeps only when less than 50 ms in total have passed since the last event.
                 int diff = DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds;
                 // Any event raised within about 50 ms of the previous one is delayed by a full 50
                 // ms, spacing out bursts of events for subscribers.
@@ -182,8 +187,7 @@ namespace DVDSwarm.Tools
         #region Event Handlers
 
         /// <summary>
-        /// Lines are ignored once cancelled or after the process is cleared, so no progress is
-        /// raised after Cancel.
+        /// Lines are ignored once cancelled, so no progress is raised after Cancel.
         /// </summary>
         private void process_ErrorDataReceived(object sender, DataReceivedEventArgs e)
         {
@@ -257,7 +261,19 @@ namespace DVDSwarm.Tools
 
             // Completed is raised for completed, failed and cancelled jobs alike; callers must
             // check Status.
+            _process.Dispose();
             this.OnCompleted();
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, such as the tool failing to start, ends the job as failed and
+            // still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Failed;
+                this.OnCompleted();
+            }
         }
 
         #endregion

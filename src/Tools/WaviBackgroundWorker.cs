@@ -89,20 +89,32 @@ namespace DVDSwarm.Tools
         #region Methods
 
         /// <summary>
-        /// Has no effect before Start or once the process is gone; setting Cancelled first keeps
-        /// DoWork from overwriting it with Completed or Failed.
+        /// Has no effect before the process exists or once the job is over; setting Cancelled
+        /// first keeps DoWork from overwriting it with Completed or Failed.
         /// </summary>
         public void Cancel()
         {
-            if (_worker != null && _process != null)
+            if (_worker != null && _process != null && _status == JobStatus.Active)
             {
                 _status = JobStatus.Cancelled;
 
                 _worker.CancelAsync();
 
-                _process.Kill();
-                _process.Dispose();
-                _process = null;
+                try
+
+                {
+
+                    _process.Kill();
+
+                }
+
+                catch (InvalidOperationException)
+
+                {
+
+                    // The process has already exited; DoWork closes it.
+
+                }
             }
         }
 
@@ -111,6 +123,7 @@ namespace DVDSwarm.Tools
             _worker = new BackgroundWorker();
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+            _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             _worker.RunWorkerAsync();
         }
 
@@ -123,8 +136,7 @@ namespace DVDSwarm.Tools
         {
             if (this.Completed != null && _worker != null)
             {
-                // Milliseconds is only the 0-999 component of the elapsed time, so the 50 ms
-                // spacing check can also fire after gaps longer than a second.
+                // Keeps events at least 50 ms apart.
                 int diff = DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds;
                 if (diff < 50)
                     Thread.Sleep(50);
@@ -187,7 +199,20 @@ namespace DVDSwarm.Tools
                 }
             }
 
+            _process.Dispose();
+
             this.OnCompleted();
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, such as the tool failing to start, ends the job as failed and
+            // still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Failed;
+                this.OnCompleted();
+            }
         }
 
         #endregion

@@ -94,7 +94,7 @@ namespace DVDSwarm.Tools.Flac
 
 		public void Cancel()
 		{
-			if ((_worker != null) && (_process != null))
+			if ((_worker != null) && (_process != null) && _status == JobStatus.Active)
 			{
 				// This is set before Kill so that the worker's post-exit check keeps Cancelled and
 				// any late error lines are ignored.
@@ -102,11 +102,25 @@ namespace DVDSwarm.Tools.Flac
 
 				_worker.CancelAsync();
 
-				_process.CancelErrorRead();
-				_process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
-				_process.Kill();
-				_process.Dispose();
-				_process = null;
+				try
+
+				{
+
+					_process.CancelErrorRead();
+
+					_process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
+
+					_process.Kill();
+
+				}
+
+				catch (InvalidOperationException)
+
+				{
+
+					// The process has already exited; DoWork closes it.
+
+				}
 			}
 		}
 
@@ -115,6 +129,7 @@ namespace DVDSwarm.Tools.Flac
 			_worker = new BackgroundWorker();
 			_worker.WorkerSupportsCancellation = true;
 			_worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+			_worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
 			_worker.RunWorkerAsync();
 		}
 
@@ -124,10 +139,9 @@ namespace DVDSwarm.Tools.Flac
 		{
 			if ((this.Completed != null) && (_worker != null))
 			{
-				// Sleeps 50 ms when the Milliseconds part of the time since the last event is
-				// under 50. This spaces out Started, Progress and Completed, which share one
-				// timestamp.
-				if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+				// Sleeps 50 ms when less than 50 ms in total have passed since the last event. This
+				// spaces out Started, Progress and Completed, which share one timestamp.
+				if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
 				{
 					Thread.Sleep(50);
 				}
@@ -144,7 +158,7 @@ namespace DVDSwarm.Tools.Flac
 		{
 			if ((this.Progress != null) && (_worker != null))
 			{
-				if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+				if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
 				{
 					Thread.Sleep(50);
 				}
@@ -161,7 +175,7 @@ namespace DVDSwarm.Tools.Flac
 		{
 			if ((this.Started != null) && (_worker != null))
 			{
-				if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50)
+				if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50)
 				{
 					Thread.Sleep(50);
 				}
@@ -238,7 +252,20 @@ namespace DVDSwarm.Tools.Flac
 				}
 			}
 
+			_process.Dispose();
+
 			this.OnCompleted();
+		}
+
+		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			// An exception in DoWork, such as the tool failing to start, ends the job as failed and
+			// still raises Completed.
+			if (e.Error != null)
+			{
+				_status = JobStatus.Failed;
+				this.OnCompleted();
+			}
 		}
 	}
 }

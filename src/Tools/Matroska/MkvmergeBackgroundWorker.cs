@@ -173,9 +173,9 @@ namespace DVDSwarm.Tools.Matroska
             // The command line is built once here, so Arguments returns the same text before,
             // during and after the run.
             _arguments.Append("-o \"" + _outputFilename + "\" --default-duration 1:");
-            // The framerate is printed with three decimals, so a rate such as 29.97 appears as
-            // "29.970fps" after track id 1.
-            _arguments.Append(Utility.ConvertVideoFramerateToValue(_sourceFramerate, true).ToString("0.000") + "fps");
+            // The framerate is printed with three decimals and a decimal point in any locale, so a
+            // rate such as 29.97 appears as "29.970fps" after track id 1.
+            _arguments.Append(Utility.ConvertVideoFramerateToValue(_sourceFramerate, true).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + "fps");
             // Width and height become the display size of track 1, for example 720 by 576 gives
             // "--display-dimensions 1:720x576".
             _arguments.Append(" --display-dimensions 1:" + _sourceWidth.ToString() + "x" + _sourceHeight.ToString());
@@ -199,9 +199,8 @@ namespace DVDSwarm.Tools.Matroska
         /// </summary>
         public void Cancel()
         {
-            // Before Start has launched the process this does nothing and the status is left
-            // unchanged.
-            if (_worker != null && _process != null)
+            // Unless the job is active this does nothing and the status is left unchanged.
+            if (_worker != null && _process != null && _status == JobStatus.Active)
             {
                 // The status is set before the process is killed so that worker_DoWork, returning
                 // from WaitForExit, keeps Cancelled instead of judging it Failed or Completed.
@@ -209,13 +208,29 @@ namespace DVDSwarm.Tools.Matroska
 
                 _worker.CancelAsync();
 
-                _process.CancelOutputRead();
-                // The output handler is removed first so that lines still buffered after the kill
-                // do not raise Progress.
-                _process.OutputDataReceived -= new DataReceivedEventHandler(process_OutputDataReceived);
-                _process.Kill();
-                _process.Dispose();
-                _process = null;
+                try
+
+                {
+
+                    _process.CancelOutputRead();
+
+                    // The output handler is removed first so that lines still buffered after the kill
+
+                    // do not raise Progress.
+
+                    _process.OutputDataReceived -= new DataReceivedEventHandler(process_OutputDataReceived);
+
+                    _process.Kill();
+
+                }
+
+                catch (InvalidOperationException)
+
+                {
+
+                    // The process has already exited; DoWork closes it.
+
+                }
             }
         }
 
@@ -263,6 +278,7 @@ namespace DVDSwarm.Tools.Matroska
             _worker = new BackgroundWorker();
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+            _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             _worker.RunWorkerAsync();
         }
 
@@ -392,8 +408,8 @@ namespace DVDSwarm.Tools.Matroska
             _process.Start();
             _process.BeginOutputReadLine();
 
-            // Active is set only after the process has started, so a failed start throws inside
-            // the worker and Completed is never raised.
+            // Active is set only after the process has started; a failed start throws inside the
+            // worker and worker_RunWorkerCompleted ends the job as Failed.
             _status = JobStatus.Active;
             OnStarted();
 
@@ -416,7 +432,19 @@ namespace DVDSwarm.Tools.Matroska
             }
 
             // Completed is raised on the worker thread for success, failure and cancel alike.
+            _process.Dispose();
             OnCompleted();
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, such as the tool failing to start, ends the job as failed and
+            // still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Failed;
+                OnCompleted();
+            }
         }
         #endregion
     }

@@ -74,18 +74,32 @@ namespace DVDSwarm.Tools.Vorbis
 
 		public void Cancel()
 		{
-			if (_worker != null && _process != null)
+			if (_worker != null && _process != null && _status == JobStatus.Active)
 			{
 				// The status is set before the kill so that both the error handler and DoWork see
 				// Cancelled.
 				_status = JobStatus.Cancelled;
 				_worker.CancelAsync();
 
-				_process.CancelErrorRead();
-				_process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
-				_process.Kill();
-				_process.Dispose();
-				_process = null;
+				try
+
+				{
+
+					_process.CancelErrorRead();
+
+					_process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
+
+					_process.Kill();
+
+				}
+
+				catch (InvalidOperationException)
+
+				{
+
+					// The process has already exited; DoWork closes it.
+
+				}
 			}
 		}
 
@@ -96,6 +110,7 @@ namespace DVDSwarm.Tools.Vorbis
 			_worker = new BackgroundWorker();
 			_worker.WorkerSupportsCancellation = true;
 			_worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+			_worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
 			_worker.RunWorkerAsync();
 		}
 
@@ -235,7 +250,20 @@ namespace DVDSwarm.Tools.Vorbis
 					{ _status = JobStatus.Completed; }
 			}
 
+			_process.Dispose();
+
 			OnCompleted();
+		}
+
+		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			// An exception in DoWork, such as the tool failing to start, ends the job as failed and
+			// still raises Completed.
+			if (e.Error != null)
+			{
+				_status = JobStatus.Failed;
+				OnCompleted();
+			}
 		}
 
 		#endregion	// Method - worker_DoWork

@@ -147,9 +147,9 @@ namespace DVDSwarm.Tools.X264
         /// </summary>
         public void Cancel()
         {
-            // Does nothing before Start has created the process or after a previous Cancel has
-            // cleared it.
-            if (_worker != null && _process != null)
+            // Does nothing before Start has created the process or once the job is no longer
+            // active.
+            if (_worker != null && _process != null && _status == JobStatus.Active)
             {
                 // Set before killing the process so that worker_DoWork, which resumes once
                 // WaitForExit returns, sees Cancelled and does not overwrite it with Completed or
@@ -157,13 +157,18 @@ namespace DVDSwarm.Tools.X264
                 _status = JobStatus.Cancelled;
 
                 _worker.CancelAsync();
-                _process.CancelErrorRead();
-                _process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
-                // Kill, Dispose and the null assignment come after the read is cancelled and the
-                // handler detached, so no late error line reaches a disposed process.
-                _process.Kill();
-                _process.Dispose();
-                _process = null;
+                try
+                {
+                    _process.CancelErrorRead();
+                    _process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
+                    // Kill comes after the read is cancelled and the handler detached, so no late
+                    // error line is handled; worker_DoWork closes the process.
+                    _process.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process has already exited; DoWork closes it.
+                }
             }
         }
 
@@ -178,6 +183,7 @@ namespace DVDSwarm.Tools.X264
             _worker = new BackgroundWorker();
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+            _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             _worker.RunWorkerAsync();
         }
 
@@ -228,7 +234,7 @@ namespace DVDSwarm.Tools.X264
             if (_completedHandler != null && _worker != null)
             {
                 // Delay if needed so the UI thread can keep up.
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50) { Thread.Sleep(50); }
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50) { Thread.Sleep(50); }
                 _lastRaisedDateTime = DateTime.Now;
                 _completedHandler(this, EventArgs.Empty);
             }
@@ -276,7 +282,7 @@ namespace DVDSwarm.Tools.X264
             if (_progressHandler != null && _worker != null)
             {
                 // Delay if needed so the UI thread can keep up.
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50) { Thread.Sleep(50); }
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50) { Thread.Sleep(50); }
                 _lastRaisedDateTime = DateTime.Now;
                 _progressHandler(this, EventArgs.Empty);
             }
@@ -324,7 +330,7 @@ namespace DVDSwarm.Tools.X264
             if (_startedHandler != null && _worker != null)
             {
                 // Delay if needed so the UI thread can keep up.
-                if (DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds < 50) { Thread.Sleep(50); }
+                if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50) { Thread.Sleep(50); }
                 _lastRaisedDateTime = DateTime.Now;
                 _startedHandler(this, EventArgs.Empty);
             }
@@ -336,7 +342,7 @@ namespace DVDSwarm.Tools.X264
         private void process_ErrorDataReceived(object sender, DataReceivedEventArgs e)
         {
             // Null marks the end of the stream, and empty lines carry nothing to parse. After
-            // Cancel, the process is null or the status is Cancelled, so late lines are ignored.
+            // Cancel, the status is Cancelled, so late lines are ignored.
             if (string.IsNullOrEmpty(e.Data) || _process == null || _status == JobStatus.Cancelled)
             {
                 return;
@@ -351,8 +357,6 @@ namespace DVDSwarm.Tools.X264
                 string[] tokens = e.Data.Split(new char[] { ' ', 'x' });
                 int.TryParse(tokens[2], out _outputWidth);
                 int.TryParse(tokens[3].Substring(0, tokens[3].Length - 1), out _outputHeight);
-                // Unlike the TryParse above, this throws if the height text is not a number.
-                _outputHeight = Convert.ToInt32(tokens[3].Substring(0, tokens[3].Length - 1));
             }
 
             // Get progress.
@@ -415,8 +419,8 @@ namespace DVDSwarm.Tools.X264
             _process.Start();
             _process.BeginErrorReadLine();
 
-            // Status becomes Active only after the process has started. If Start throws, it stays
-            // Inactive and no event is raised.
+            // Status becomes Active only after the process has started. If Start throws,
+            // worker_RunWorkerCompleted ends the job as Failed.
             _status = JobStatus.Active;
             OnStarted();
 
@@ -436,7 +440,20 @@ namespace DVDSwarm.Tools.X264
                 }
             }
 
+            _process.Dispose();
+
             OnCompleted();
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in DoWork, such as the tool failing to start, ends the job as failed and
+            // still raises Completed.
+            if (e.Error != null)
+            {
+                _status = JobStatus.Failed;
+                OnCompleted();
+            }
         }
 
         /// <summary>
