@@ -1,6 +1,7 @@
 namespace DVDSwarm.Tests
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.Windows.Forms;
@@ -87,6 +88,29 @@ namespace DVDSwarm.Tests
                     progress.ShowDialog();
                     Assert.Equal(JobStatus.Cancelled, progress.Status);
                 }
+
+                // With the second chapter unchecked in the chapters dialog, the third follows the
+                // first, as the third alone demuxes.
+                List<byte[]> videos = new List<byte[]>();
+                foreach (bool[] chapters in new[] { new[] { true, false, true }, new[] { false, false, true } })
+                {
+                    Media.AnswerDialogs<EditDvdPgcChaptersDialog>(editor =>
+                    {
+                        ListView list = Media.Find<ListView>(editor, "listViewChapters");
+                        for (int i = 0; i < chapters.Length; i++)
+                        {
+                            list.Items[i].Checked = chapters[i];
+                        }
+
+                        Media.Find<Button>(editor, "buttonClose").PerformClick();
+                    }, () => Media.Click(Media.Find<Control>(dialog, "pictureBoxChapters")));
+                    dialog.DvdDemuxerOutputPath = Directory.CreateDirectory(Path.Combine(folder, "chapters" + videos.Count)).FullName;
+                    Demux(dialog);
+                    videos.Add(File.ReadAllBytes(Directory.GetFiles(dialog.DvdDemuxerOutputPath, "*.m2v").Single()));
+                }
+
+                Assert.True(videos[0].Length > videos[1].Length);
+                Assert.Equal(videos[1], videos[0].Skip(videos[0].Length - videos[1].Length));
             }
 
             string vob = Path.Combine(dvd, "VIDEO_TS", "VTS_01_1.VOB");
@@ -130,9 +154,13 @@ namespace DVDSwarm.Tests
             string dvd = Media.MakeDvd(folder, true);
             string output = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName;
             ConfigurationInfo config = new ConfigurationInfo { UncheckSubtitles = false };
+            // A second title set with only a menu VOB opens with no program chains.
+            File.Copy(Path.Combine(dvd, "VIDEO_TS", "VTS_01_0.IFO"), Path.Combine(dvd, "VIDEO_TS", "VTS_02_0.IFO"));
+            File.Copy(Path.Combine(dvd, "VIDEO_TS", "VTS_01_1.VOB"), Path.Combine(dvd, "VIDEO_TS", "VTS_02_0.VOB"));
 
             using (DemuxDvdDialog dialog = OpenDvd(config, dvd, output))
             {
+                Assert.Empty(dialog.DvdInfo.TitleSets[1].ProgramChains);
                 ProgramChain pgc = dialog.DvdInfo.TitleSets[0].ProgramChains[0];
                 Subtitle subtitle = Assert.Single(pgc.Subtitles);
                 Assert.Equal("English", subtitle.Language);

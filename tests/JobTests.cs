@@ -38,12 +38,21 @@ namespace DVDSwarm.Tests
                 Assert.Single(form.Jobs);
 
                 // Index files already beside a source are read instead of indexing it again; a
-                // film type line with its percentage gives film.
-                string film = Media.MakeSource(folder, "film", 1);
+                // film type line with its percentage gives film, and a trim from its frame 30 starts
+                // the 23.976 fps output at frame 24.
+                string film = Media.MakeSource(folder, "film", 2);
                 string index = Path.ChangeExtension(film, null);
                 Media.Run(Path.Combine(Application.StartupPath, "Tools", "DGIndex.exe"), "-i \"" + film + "\" -o \"" + index + "\" -exit");
                 File.WriteAllText(index + ".log", File.ReadAllText(index + ".log").Replace("Video Type: NTSC", "Video Type: Film 100%"));
-                Assert.Equal(VideoType.NtscFilm, form.AddVideoJob(film).VideoType);
+                JobInfo filmJob = form.AddVideoJob(film);
+                Assert.Equal(VideoType.NtscFilm, filmJob.VideoType);
+                Media.AnswerDialogs<JobTrimDialog>(dialog =>
+                {
+                    Media.Find<RadioButton>(dialog, "radioButtonTrimByFrame").Checked = true;
+                    Media.Find<NumericUpDown>(dialog, "numericUpDownStartFrameNumber").Value = 30;
+                    Media.Find<Button>(dialog, "buttonOK").PerformClick();
+                }, () => Media.ClickMenu(form, "menuItemTrimJob"));
+                Assert.Equal(24, filmJob.TrimOutputStartTimecode.TotalFrames);
             }
         }
     

@@ -456,8 +456,10 @@ namespace DVDSwarm.Dvd
                     // browse cells contained in program
                     for (long cell = _dvd.TitleSets[vts].ProgramChains[pgc].Programs[prog].StartCell - 1; cell < _dvd.TitleSets[vts].ProgramChains[pgc].Programs[prog].EndCell; cell++)
                     {
-                        // update vob id
+                        // update vob id; the part is opened again at the cell's first sector, since
+                        // a cell need not follow the sectors read before it
                         vobId = ComputeVobPartIdFromSector(_dvd.TitleSets[vts].VobLengths, _dvd.TitleSets[vts].ProgramChains[pgc].Cells[cell].StartSector);
+                        currentVobId = -1;
 
                         // browse sectors contained in cell
                         for (long sector = _dvd.TitleSets[vts].ProgramChains[pgc].Cells[cell].StartSector; sector <= _dvd.TitleSets[vts].ProgramChains[pgc].Cells[cell].EndSector; sector++)

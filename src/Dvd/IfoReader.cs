@@ -180,6 +180,8 @@ namespace DVDSwarm.Dvd
 			if (videoTitleSetIfoFilenames.Length == 0 ||
 				videoTitleSetVobFilenames.Length == 0)
 			{
+				// no title sets to read
+				_titleSets = new TitleSet[0];
 				return;
 			}
 			_titleSets = new TitleSet[videoTitleSetIfoFilenames.Length];
@@ -217,6 +219,17 @@ namespace DVDSwarm.Dvd
 				ParseTitleSetIfo(videoTitleSetIfoFilenames[i]);
 			}
 
+			// A title set with only a menu VOB has no content to demux, so it is kept with no
+			// program chains.
+			for (i = 0; i < _titleSets.Length; i++)
+			{
+				if (_titleSets[i] == null)
+				{
+					_titleSets[i] = new TitleSet(i + 1);
+					_titleSets[i].ProgramChains = new ProgramChain[0];
+				}
+			}
+
 			int titleSetsRegionBits = 0;
 			using (FileStream dvdVideoIfo = new System.IO.FileStream(System.IO.Path.Combine(_path, "VIDEO_TS.IFO"), System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
 			{
@@ -244,7 +257,7 @@ namespace DVDSwarm.Dvd
 
 				for (i = 0; i < dvdMenuTitlesCount; i++)
 				{
-					if (dvdVideoIfo.Read(dvdMenuTitleInfo, 0, dvdMenuTitleInfo.Length) == -1)
+					if (dvdVideoIfo.Read(dvdMenuTitleInfo, 0, dvdMenuTitleInfo.Length) < dvdMenuTitleInfo.Length)
 					{
 						break;
 					}
@@ -305,7 +318,7 @@ namespace DVDSwarm.Dvd
 				audioAttributes = new byte[0x8];
 				audioChannels = new byte[0x18];
 				Array.Copy(videoTitleSetIfo, 0x204 + j * audioAttributes.Length, audioAttributes, 0, audioAttributes.Length);
-				Array.Copy(videoTitleSetIfo, 0x318 + j * audioAttributes.Length, audioChannels, 0, audioChannels.Length);
+				Array.Copy(videoTitleSetIfo, 0x318 + j * audioChannels.Length, audioChannels, 0, audioChannels.Length);
 				titleSet.AudioStreams[j] = new AudioStream(audioAttributes, audioChannels);
 				audioAttributes = null;
 				audioChannels = null;

@@ -439,8 +439,8 @@ namespace DVDSwarm.Dvd
 		/// <param name="value">New video fps.</param>
 		public void ConvertFramerate(VideoFramerate value)
 		{
-			// check frames is greater than this framerate
-			if (_frames > _framerateValue)
+			// rescale any frames, including a second or less
+			if (_frames > 0)
 			{
 				// set number of frames to be consistent at new framerate
 				double ratio = Utility.ConvertVideoFramerateToValue(value, _dropFrames) / Utility.ConvertVideoFramerateToValue(_framerate, _dropFrames);

@@ -265,9 +265,9 @@ namespace DVDSwarm.Dvd
         /// </summary>
         private int ConvertToTotalMilliseconds(int hours, int minutes, int seconds, int milliseconds)
         {
-            // Plain int arithmetic: 1 h 2 m 3 s 4 ms gives 3,600,000 + 120,000 + 3,000 + 4 =
-            // 3,723,004.
-            return (Int32)(((hours) * 3600000) + ((minutes) * 60000) + ((seconds) * 1000) + (milliseconds));
+            // Checked int arithmetic: 1 h 2 m 3 s 4 ms gives 3,600,000 + 120,000 + 3,000 + 4 =
+            // 3,723,004, and a total past the int range throws instead of wrapping.
+            return checked((Int32)(((hours) * 3600000) + ((minutes) * 60000) + ((seconds) * 1000) + (milliseconds)));
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace DVDSwarm.Dvd
             {
                 throw new ArgumentException("total milliseconds is less than '00:00:00:00'");
             }
-            else if (_milliseconds + totalMilliseconds > _maximumMilliseconds)
+            else if (_milliseconds - totalMilliseconds > _maximumMilliseconds)
             {
                 throw new ArgumentException("total milliseconds is greater than '99:59:59:59'");
             }

@@ -304,10 +304,10 @@ namespace DVDSwarm.Dvd
                     this._videoResolution = Utility.VideoResolutionPalNames[value[1] >> 3 & 3];
                 }
                 // get closed captioninng bits 
-                this._videoClosedCaptionLine21Field1 = (value[1] >> 6 & 1) > 0;
+                this._videoClosedCaptionLine21Field1 = (value[1] >> 7 & 1) > 0;
 
-                // Field 2 is bit 7 of byte 1 and field 1 is bit 6, so 0xC0 sets both flags.
-                this._videoClosedCaptionLine21Field2 = (value[1] >> 7 & 1) > 0;
+                // Field 1 is bit 7 of byte 1 and field 2 is bit 6, so 0xC0 sets both flags.
+                this._videoClosedCaptionLine21Field2 = (value[1] >> 6 & 1) > 0;
             }
         }
 
