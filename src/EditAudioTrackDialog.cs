@@ -94,8 +94,9 @@ namespace DVDSwarm
             this.checkBoxAudioDrc.Enabled = true;
             this.checkBoxAudioNormalize.Enabled = true;
             // Both options are disabled when the output format equals the source, for example Ac3
-            // to Ac3.
-            if (this._sourceFormat == this._outputFormat)
+            // to Ac3, and for sources other than Ac3 or Dts.
+            if (this._sourceFormat == this._outputFormat ||
+                (this._sourceFormat != AudioFormat.Ac3 && this._sourceFormat != AudioFormat.Dts))
             {
                 this.checkBoxAudioDrc.Enabled = false;
                 this.checkBoxAudioNormalize.Enabled = false;

@@ -73,9 +73,10 @@ namespace DVDSwarm
             this.checkBoxAudioDrc.Enabled = true;
             this.checkBoxAudioNormalize.Enabled = true;
 
-            // Output equal to source means no re-encoding, so both options are disabled again; any
-            // other choice re-enables them, even for sources the constructor disabled.
-            if (_sourceFormat == _outputFormat)
+            // Output equal to source means no re-encoding, so both options are disabled again, as
+            // they stay for sources other than Ac3 or Dts; any other choice re-enables them.
+            if (_sourceFormat == _outputFormat ||
+                ((_sourceFormat != AudioFormat.Ac3) && (_sourceFormat != AudioFormat.Dts)))
             {
                 this.checkBoxAudioDrc.Enabled = false;
                 this.checkBoxAudioNormalize.Enabled = false;

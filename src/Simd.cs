@@ -188,10 +188,10 @@ namespace DVDSwarm
         private static class UnsafeNativeDll
         {
             /// <summary>
-            /// The import path is resolved by the Windows loader at the first call, not taken from
-            /// the StartupPath used in the existence check.
+            /// The loader finds the library beside the program, where the existence check looks,
+            /// at the first call.
             /// </summary>
-            [DllImport("\\Simd.dll", EntryPoint = "DetectFeatures")]
+            [DllImport("Simd.dll", EntryPoint = "DetectFeatures")]
             public static extern int DetectFeatures();
         }
 

@@ -359,9 +359,11 @@ namespace DVDSwarm
                 job.OutputFramerate = VideoFramerate.Fps25;
             }
 
+            // PAL to NTSC conversion produces 29.97 fps as well.
             if (processing == VideoProcessingType.NtscDeinterlace
                 || processing == VideoProcessingType.NtscHybridVideo
-                || processing == VideoProcessingType.NtscHybridVideoAnime)
+                || processing == VideoProcessingType.NtscHybridVideoAnime
+                || processing == VideoProcessingType.PalToNtsc)
             {
                 job.OutputFramerate = VideoFramerate.Fps30;
             }
@@ -1837,8 +1839,8 @@ namespace DVDSwarm
 
             if (job.OutputFramerate == VideoFramerate.Fps25)
             {
-                // This checks the override value even when the override is disabled.
-                if (job.ProcessingOverride == VideoProcessingType.PalToNtsc)
+                // Only an enabled PAL to NTSC override doubles the rate.
+                if (job.ProcessingOverrideEnabled && job.ProcessingOverride == VideoProcessingType.PalToNtsc)
                 {
                     buffer.AppendLine("50)");
                 }
@@ -1891,7 +1893,7 @@ namespace DVDSwarm
             if (job.AudioTracks[audioTrackID].Normalize)
             {
                 buffer.AppendLine(@"# Normalize Audio Levels");
-                buffer.AppendLine("Normalize(audio)");
+                buffer.AppendLine("audio=Normalize(audio)");
                 buffer.AppendLine();
             }
 
@@ -1911,9 +1913,9 @@ namespace DVDSwarm
                 /* Write End Timecode */
                 int totalFramesEnd = job.TrimOutputEndTimecode.TotalFrames;
 
-                // The start and end frames are doubled here to match the doubled 50 fps clip
-                // written above.
-                if (job.ProcessingOverride == VideoProcessingType.PalToNtsc)
+                // The start and end frames are doubled here exactly when the doubled 50 fps clip
+                // is written above.
+                if (job.OutputFramerate == VideoFramerate.Fps25 && job.ProcessingOverrideEnabled && job.ProcessingOverride == VideoProcessingType.PalToNtsc)
                 {
                     totalFrames *= 2;
                     totalFramesEnd *= 2;
@@ -2222,9 +2224,9 @@ namespace DVDSwarm
                 int trimOutputStartTimecode = job.TrimOutputStartTimecode.TotalFrames;
                 int trimOutputEndTimecode = job.TrimOutputEndTimecode.TotalFrames;
 
-                // As in the audio script, the trim is doubled only when the override is PalToNtsc,
-                // whether or not the override is enabled.
-                if (job.ProcessingOverride == VideoProcessingType.PalToNtsc)
+                // As in the audio script, the trim is doubled only for a 25 fps output with the
+                // PalToNtsc override enabled.
+                if (job.OutputFramerate == VideoFramerate.Fps25 && job.ProcessingOverrideEnabled && job.ProcessingOverride == VideoProcessingType.PalToNtsc)
                 {
                     trimOutputStartTimecode *= 2;
                     trimOutputEndTimecode *= 2;

@@ -36,10 +36,9 @@ namespace DVDSwarm
 
         public string Arguments { get { return _arguments; } }
         /// <summary>
-        /// This returns the script path given to the constructor, not the output path, so callers
-        /// wanting the produced file must track the output path themselves.
+        /// The output path given to the constructor, where the produced file is written.
         /// </summary>
-        public string OutputFilename { get { return _sourceFilename; } }
+        public string OutputFilename { get { return _outputFilename; } }
         public FicSprout.Bacicworx.IO.JobStatus Status { get { return _status; } }
 
         #endregion //Properties

@@ -24,6 +24,7 @@ namespace DVDSwarm.Tests
                 JobInfo two = form.AddVideoJob(second);
                 two.AudioTracks[0].OutputFormat = AudioFormat.Ac3;
                 two.AudioTracks[1].OutputFormat = AudioFormat.Flac;
+                two.AudioTracks[1].Normalize = true;
 
                 // The second job is trimmed through the dialog: an end before the start is refused,
                 // the dialog stays open and one Cancel closes it, leaving the job untrimmed. Opened
@@ -106,6 +107,8 @@ namespace DVDSwarm.Tests
                 // AviSynth's Trim keeps both end frames: 30 to 120.
                 Assert.Equal("91", Media.Probe(mkv, "stream=nb_read_frames", "-count_frames -select_streams v:0"));
                 Assert.Equal(0.2, double.Parse(Media.Probe(mkv, "stream=start_time", "-select_streams a:1")), 2);
+                // The normalized FLAC track peaks at full scale.
+                Assert.Contains("max_volume: 0.0 dB", Media.Run("bash", "-c \"ffmpeg -nostdin -i '" + mkv + "' -map 0:a:1 -af volumedetect -f null - 2>&1 | grep max_volume\""));
 
                 foreach (string name in new[] { "first", "second" })
                 {
@@ -159,7 +162,11 @@ namespace DVDSwarm.Tests
         {
             string arguments = Tools.X264.Utility.GenerateArguments("in.avs", "out.264", EncoderQualityOption.Archival, Tools.X264.DecoderLevel.Auto,
                 Tools.X264.EncoderEfficiency.VeryFast, Tools.X264.InputTuning.Film, Tools.X264.OutputProfile.None, 480, false, true);
-            Assert.Equal(" --crf 19 --tune Animation --preset veryfast --subme 10 --trellis 2 --output \"out.264\" \"in.avs\"", arguments);
+            Assert.Equal(" --crf 19 --tune animation --preset veryfast --subme 10 --trellis 2 --output \"out.264\" \"in.avs\"", arguments);
+            // A PAL source's 576 lines take the 576 table, and each tuning is x264's own word.
+            arguments = Tools.X264.Utility.GenerateArguments("in.avs", "out.264", EncoderQualityOption.Archival, Tools.X264.DecoderLevel.Auto,
+                Tools.X264.EncoderEfficiency.Medium, Tools.X264.InputTuning.Grain, Tools.X264.OutputProfile.None, 576, false, false);
+            Assert.StartsWith(" --crf 17 --tune grain ", arguments);
         }
     }
 }

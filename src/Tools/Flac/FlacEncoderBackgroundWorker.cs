@@ -195,13 +195,13 @@ namespace DVDSwarm.Tools.Flac
 
 			if ((e.Data.Contains("%")) && (e.Data.Contains("ratio=")))
 			{
-				int i = e.Data.IndexOf(':') + 1;
+				int i = e.Data.LastIndexOf(':', e.Data.IndexOf('%')) + 1;
 
 				if (i != -1)
 				{
-					// Takes the text between the first ':' and the '%'. A line such as "a.wav: 42%
-					// complete, ratio=0.5" yields 42. When the parse fails, TryParse sets the
-					// percentage to 0.
+					// Takes the text between the last ':' before the '%' and the '%', so a drive
+					// letter's colon is passed over. A line such as "C:\a.wav: 42% complete,
+					// ratio=0.5" yields 42. When the parse fails, TryParse sets the percentage to 0.
 					int.TryParse(e.Data.Substring(i, e.Data.IndexOf('%') - i).Trim(), out _progressPercent);
 				}
 

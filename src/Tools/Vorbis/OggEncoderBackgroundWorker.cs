@@ -184,15 +184,15 @@ namespace DVDSwarm.Tools.Vorbis
 			if (string.IsNullOrEmpty(e.Data) || _process == null || _status == JobStatus.Cancelled)
 				{ return; }
 
-			// [ 11.5%] 00m34s remaining
+			// [ 11.5%] [ 0m34s remaining]
 			if (e.Data.Contains("%") && e.Data.Contains("remaining"))
 			{
-				// [ 11.5%] 00m34s remaining
+				// [ 11.5%] [ 0m34s remaining]
 				int i = e.Data.IndexOf('[') + 1;
 				if (i != -1)
 					{ double.TryParse(e.Data.Substring(i, e.Data.IndexOf('%') - i).Trim(), out _progressPercent); }
 
-				// [ 11.5%] 00m34s remaining
+				// [ 11.5%] [ 0m34s remaining]
 				i = e.Data.IndexOf('[', i) + 1;
 				if (i != -1)
 				{

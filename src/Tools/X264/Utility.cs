@@ -53,13 +53,13 @@ namespace DVDSwarm.Tools.X264
 				crf = crf480[(int)value];
 			}
 
-			// Heights 481 to 575 use this table, and 576 to 720 use the next one.
-			if ((sourceHeight > 480) && (sourceHeight <= 575))
+			// Heights 481 to 576 use this table, and 577 to 720 use the next one.
+			if ((sourceHeight > 480) && (sourceHeight <= 576))
 			{
 				crf = crf576[(int)value];
 			}
 
-			if ((sourceHeight > 575) && (sourceHeight <= 720))
+			if ((sourceHeight > 576) && (sourceHeight <= 720))
 			{
 				crf = crf720[(int)value];
 			}
@@ -191,7 +191,9 @@ namespace DVDSwarm.Tools.X264
 					tuning = InputTuning.Animation;
 				}
 
-				s.Append(" --tune " + Utility.ConvertInputTuningToName(tuning));
+				// x264 names its tunings in one lower-case word, as the values are named:
+				// FastDecode is fastdecode.
+				s.Append(" --tune " + tuning.ToString().ToLowerInvariant());
 			}
 
 			if (profile != OutputProfile.None)
