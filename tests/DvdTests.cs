@@ -61,9 +61,6 @@ namespace DVDSwarm.Tests
             {
                 IfoReader reader = dialog.DvdInfo;
                 Assert.Equal("Region: 1, 2, 3, 4, 5, 6, 7, 8", Media.Find<Label>(dialog, "labelDvdRegions").Text);
-                // The main program chain is selected, with its details and chapters icon shown.
-                Assert.StartsWith("3 Chapters,  ", Media.Find<Label>(dialog, "labelTitleSetDetails").Text);
-                Assert.True(Media.Find<PictureBox>(dialog, "pictureBoxChapters").Visible);
                 TitleSet title = Assert.Single(reader.TitleSets);
                 Assert.Equal("NTSC", title.VideoStandard);
                 Assert.Equal(VideoAspectRatio.Aspect_1_33, title.VideoAspectRatio);

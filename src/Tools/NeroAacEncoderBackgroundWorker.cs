@@ -143,7 +143,7 @@ namespace DVDSwarm.Tools
             if (this.Completed != null && _worker != null)
             {
                 // Sleeps only when less than 50 ms in total have passed since the last event.
-                int diff = DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds;
+                int diff = (int)DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds;
                 // Any event raised within about 50 ms of the previous one is delayed by a full 50
                 // ms, spacing out bursts of events for subscribers.
                 if (diff < 50)
@@ -159,7 +159,7 @@ namespace DVDSwarm.Tools
         {
             if (this.Progress != null && _worker != null)
             {
-                int diff = DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds;
+                int diff = (int)DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds;
                 if (diff < 50)
                     Thread.Sleep(50);
 
@@ -173,7 +173,7 @@ namespace DVDSwarm.Tools
         {
             if (this.Started != null && _worker != null)
             {
-                int diff = DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds;
+                int diff = (int)DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds;
                 if (diff < 50)
                     Thread.Sleep(50);
 
@@ -259,9 +259,10 @@ namespace DVDSwarm.Tools
                 }
             }
 
+            _process.Dispose();
+
             // Completed is raised for completed, failed and cancelled jobs alike; callers must
             // check Status.
-            _process.Dispose();
             this.OnCompleted();
         }
 

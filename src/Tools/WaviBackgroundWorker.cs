@@ -101,19 +101,12 @@ namespace DVDSwarm.Tools
                 _worker.CancelAsync();
 
                 try
-
                 {
-
                     _process.Kill();
-
                 }
-
                 catch (InvalidOperationException)
-
                 {
-
                     // The process has already exited; DoWork closes it.
-
                 }
             }
         }
@@ -137,7 +130,7 @@ namespace DVDSwarm.Tools
             if (this.Completed != null && _worker != null)
             {
                 // Keeps events at least 50 ms apart.
-                int diff = DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds;
+                int diff = (int)DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds;
                 if (diff < 50)
                     Thread.Sleep(50);
 
@@ -151,7 +144,7 @@ namespace DVDSwarm.Tools
         {
             if (this.Started != null && _worker != null)
             {
-                int diff = DateTime.Now.Subtract(_lastRaisedDateTime).Milliseconds;
+                int diff = (int)DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds;
                 if (diff < 50)
                     Thread.Sleep(50);
 

@@ -209,27 +209,16 @@ namespace DVDSwarm.Tools.Matroska
                 _worker.CancelAsync();
 
                 try
-
                 {
-
                     _process.CancelOutputRead();
-
-                    // The output handler is removed first so that lines still buffered after the kill
-
-                    // do not raise Progress.
-
+                    // The output handler is removed first so that lines still buffered after the
+                    // kill do not raise Progress.
                     _process.OutputDataReceived -= new DataReceivedEventHandler(process_OutputDataReceived);
-
                     _process.Kill();
-
                 }
-
                 catch (InvalidOperationException)
-
                 {
-
                     // The process has already exited; DoWork closes it.
-
                 }
             }
         }

@@ -82,23 +82,14 @@ namespace DVDSwarm.Tools.Vorbis
 				_worker.CancelAsync();
 
 				try
-
 				{
-
 					_process.CancelErrorRead();
-
 					_process.ErrorDataReceived -= new DataReceivedEventHandler(process_ErrorDataReceived);
-
 					_process.Kill();
-
 				}
-
 				catch (InvalidOperationException)
-
 				{
-
 					// The process has already exited; DoWork closes it.
-
 				}
 			}
 		}
