@@ -257,8 +257,15 @@ namespace DVDSwarm
             if (_worker != null && _process != null)
             {
                 _worker.CancelAsync();
-                _process.CancelOutputRead();
-                _process.OutputDataReceived -= process_OutputDataReceived;
+                try
+                {
+                    _process.CancelOutputRead();
+                    _process.OutputDataReceived -= process_OutputDataReceived;
+                }
+                catch (InvalidOperationException)
+                {
+                    // The indexer has not started reading, or did not start at all.
+                }
                 _cancelled = true;
             }
         }

@@ -137,26 +137,54 @@ namespace DVDSwarm.Tests
                 Assert.Equal(JobStatus.Cancelled, job.Status);
                 Assert.Equal(JobRunMode.Ended, form.RunMode);
                 Assert.Equal(new[] { source }, Directory.GetFiles(folder, "long.*"));
-
-                // A video encoder that cannot start fails the job and ends the run.
-                string x264 = Path.Combine(Application.StartupPath, "Tools", "x264.exe");
-                Media.Run("chmod", "-x \"" + x264 + "\"");
-                try
-                {
-                    form.RunJobs(JobRunMode.SingleJobRun);
-                    Media.WaitFor(() => form.RunMode == JobRunMode.Ended, 30);
-                }
-                finally
-                {
-                    Media.Run("chmod", "+x \"" + x264 + "\"");
-                    form.CancelRun();
-                    form.WaitForRun();
-                }
-
-                Assert.Equal(JobStatus.Failed, job.Status);
             }
         }
     
+        [Fact]
+        public void AToolThatCannotStartFailsItsJobAndEndsTheRun()
+        {
+            string folder = Media.NewFolder();
+            string source = Media.MakeSource(folder, "short", 1, 0);
+
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                JobInfo job = form.AddVideoJob(source);
+
+                // Each tool of the run, with the track format and container that reach it.
+                foreach (Tuple<string, AudioFormat, OutputContainerFormat> step in new[]
+                {
+                    Tuple.Create("DGIndex.exe", AudioFormat.Ac3, OutputContainerFormat.Matroska),
+                    Tuple.Create("x264.exe", AudioFormat.Ac3, OutputContainerFormat.Matroska),
+                    Tuple.Create("wavi.exe", AudioFormat.Flac, OutputContainerFormat.Matroska),
+                    Tuple.Create("flac.exe", AudioFormat.Flac, OutputContainerFormat.Matroska),
+                    Tuple.Create("oggenc2.exe", AudioFormat.Vorbis, OutputContainerFormat.Matroska),
+                    Tuple.Create("NeroAacEnc.exe", AudioFormat.Aac, OutputContainerFormat.Matroska),
+                    Tuple.Create("mkvmerge.exe", AudioFormat.Ac3, OutputContainerFormat.Matroska),
+                    Tuple.Create("MP4Box.exe", AudioFormat.Ac3, OutputContainerFormat.Mpeg4),
+                })
+                {
+                    job.AudioTracks[0].OutputFormat = step.Item2;
+                    form.Configuration.ContainerFormat = step.Item3;
+                    string tool = Path.Combine(Application.StartupPath, "Tools", step.Item1);
+                    Media.Run("chmod", "-x \"" + tool + "\"");
+                    try
+                    {
+                        form.RunJobs(JobRunMode.SingleJobRun);
+                        Media.WaitFor(() => form.RunMode == JobRunMode.Ended, 30);
+                    }
+                    finally
+                    {
+                        Media.Run("chmod", "+x \"" + tool + "\"");
+                        form.CancelRun();
+                        form.WaitForRun();
+                    }
+
+                    Assert.True(JobStatus.Failed == job.Status, step.Item1);
+                }
+            }
+        }
+
         [Fact]
         public void X264ArgumentsFollowTheQualityEfficiencyAndAnimationChoices()
         {

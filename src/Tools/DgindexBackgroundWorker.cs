@@ -313,8 +313,15 @@ namespace DVDSwarm.Tools
 			if (_worker != null && _process != null)
 			{
 				_worker.CancelAsync();
-				_process.CancelOutputRead();
-				_process.OutputDataReceived -= new DataReceivedEventHandler(process_OutputDataReceived);
+				try
+				{
+					_process.CancelOutputRead();
+					_process.OutputDataReceived -= new DataReceivedEventHandler(process_OutputDataReceived);
+				}
+				catch (InvalidOperationException)
+				{
+					// The tool has not started reading, or did not start at all.
+				}
 				_cancelled = true;
 			}
 		}
