@@ -13,21 +13,6 @@ namespace DVDSwarm.Tools.X264
     public class X264BackgroundWorker
     {
         /// <summary>
-        /// Represents the Completed event.
-        /// </summary>
-        private EventHandler _completedHandler;
-
-        /// <summary>
-        /// Represents the private Progress event.
-        /// </summary>
-        private EventHandler _progressHandler;
-
-        /// <summary>
-        /// Represents the private Started event.
-        /// </summary>
-        private EventHandler _startedHandler;
-
-        /// <summary>
         /// Holds the filename of the x264 application.
         /// </summary>
         private string _appFilename = string.Empty;
@@ -190,39 +175,7 @@ namespace DVDSwarm.Tools.X264
         /// <summary>
         /// Occurs when the background process completes.
         /// </summary>
-        public event EventHandler Completed
-        {
-            add
-            {
-                // Lock-free add. If another thread replaced the handler between the read and the
-                // swap, CompareExchange returns the newer value, the loop retries with it, and no
-                // subscription is lost.
-                EventHandler completedHandler = _completedHandler;
-                EventHandler comparand;
-                do
-                {
-                    comparand = completedHandler;
-                    EventHandler handler2 = (EventHandler)Delegate.Combine(comparand, value);
-                    completedHandler = Interlocked.CompareExchange(ref _completedHandler, handler2, comparand);
-                }
-                while (completedHandler != comparand);
-            }
-
-            remove
-            {
-                // Lock-free remove, using the same retry as add. Removing a handler that was never
-                // added leaves the list unchanged.
-                EventHandler completedHandler = _completedHandler;
-                EventHandler comparand;
-                do
-                {
-                    comparand = completedHandler;
-                    EventHandler handler2 = (EventHandler)Delegate.Remove(comparand, value);
-                    completedHandler = Interlocked.CompareExchange(ref _completedHandler, handler2, comparand);
-                }
-                while (completedHandler != comparand);
-            }
-        }
+        public event EventHandler Completed;
 
         /// <summary>
         /// Raises the <see cref="Completed"/> event.
@@ -231,46 +184,19 @@ namespace DVDSwarm.Tools.X264
         {
             // Raised for every outcome (Completed, Failed or Cancelled). Subscribers must read
             // Status to tell them apart.
-            if (_completedHandler != null && _worker != null)
+            if (Completed != null && _worker != null)
             {
                 // Delay if needed so the UI thread can keep up.
                 if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50) { Thread.Sleep(50); }
                 _lastRaisedDateTime = DateTime.Now;
-                _completedHandler(this, EventArgs.Empty);
+                Completed(this, EventArgs.Empty);
             }
         }
 
         /// <summary>
         /// Occurs when the background process has progressed.
         /// </summary>
-        public event EventHandler Progress
-        {
-            add
-            {
-                EventHandler progressHandler = _progressHandler;
-                EventHandler comparand;
-                do
-                {
-                    comparand = progressHandler;
-                    EventHandler handler2 = (EventHandler)Delegate.Combine(comparand, value);
-                    progressHandler = Interlocked.CompareExchange(ref _progressHandler, handler2, comparand);
-                }
-                while (progressHandler != comparand);
-            }
-
-            remove
-            {
-                EventHandler progressHandler = _progressHandler;
-                EventHandler comparand;
-                do
-                {
-                    comparand = progressHandler;
-                    EventHandler handler2 = (EventHandler)Delegate.Remove(comparand, value);
-                    progressHandler = Interlocked.CompareExchange(ref _progressHandler, handler2, comparand);
-                }
-                while (progressHandler != comparand);
-            }
-        }
+        public event EventHandler Progress;
 
         /// <summary>
         /// Raises the <see cref="Progress"/> event.
@@ -279,46 +205,19 @@ namespace DVDSwarm.Tools.X264
         {
             // Called from the process's error-stream callback, so this runs on the thread
             // delivering output lines, not on the UI thread.
-            if (_progressHandler != null && _worker != null)
+            if (Progress != null && _worker != null)
             {
                 // Delay if needed so the UI thread can keep up.
                 if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50) { Thread.Sleep(50); }
                 _lastRaisedDateTime = DateTime.Now;
-                _progressHandler(this, EventArgs.Empty);
+                Progress(this, EventArgs.Empty);
             }
         }
 
         /// <summary>
         /// Occurs when the background process is started.
         /// </summary>
-        public event EventHandler Started
-        {
-            add
-            {
-                EventHandler startedHandler = _startedHandler;
-                EventHandler comparand;
-                do
-                {
-                    comparand = startedHandler;
-                    EventHandler handler2 = (EventHandler)Delegate.Combine(comparand, value);
-                    startedHandler = Interlocked.CompareExchange(ref _startedHandler, handler2, comparand);
-                }
-                while (startedHandler != comparand);
-            }
-
-            remove
-            {
-                EventHandler startedHandler = _startedHandler;
-                EventHandler comparand;
-                do
-                {
-                    comparand = startedHandler;
-                    EventHandler handler2 = (EventHandler)Delegate.Remove(comparand, value);
-                    startedHandler = Interlocked.CompareExchange(ref _startedHandler, handler2, comparand);
-                }
-                while (startedHandler != comparand);
-            }
-        }
+        public event EventHandler Started;
 
         /// <summary>
         /// Raises the <see cref="Started"/> event.
@@ -327,12 +226,12 @@ namespace DVDSwarm.Tools.X264
         {
             // Raised once, from worker_DoWork, right after the process starts and the status
             // becomes Active.
-            if (_startedHandler != null && _worker != null)
+            if (Started != null && _worker != null)
             {
                 // Delay if needed so the UI thread can keep up.
                 if (DateTime.Now.Subtract(_lastRaisedDateTime).TotalMilliseconds < 50) { Thread.Sleep(50); }
                 _lastRaisedDateTime = DateTime.Now;
-                _startedHandler(this, EventArgs.Empty);
+                Started(this, EventArgs.Empty);
             }
         }
 
