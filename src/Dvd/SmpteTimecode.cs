@@ -313,7 +313,7 @@ namespace DVDSwarm.Dvd
 		{
 			// Whole units are truncated toward zero, e.g. 107999 frames at 30 fps gives 0 hours,
 			// 59 minutes.
-			get { return Convert.ToInt32(_frames / (3600 * _framerateValue)); }
+			get { return _frames / (3600 * _framerateValue); }
 		}
 
 		/// <summary>
@@ -321,7 +321,7 @@ namespace DVDSwarm.Dvd
 		/// </summary>
 		public int TotalMinutes
 		{
-			get { return Convert.ToInt32(_frames / (60 * _framerateValue)); }
+			get { return _frames / (60 * _framerateValue); }
 		}
 
 		/// <summary>
@@ -329,7 +329,7 @@ namespace DVDSwarm.Dvd
 		/// </summary>
 		public int TotalSeconds
 		{
-			get { return Convert.ToInt32(_frames / _framerateValue); }
+			get { return _frames / _framerateValue; }
 		}
 
 		#endregion public properties
@@ -578,16 +578,16 @@ namespace DVDSwarm.Dvd
 			byte[] buffer = new byte[4];
 
 			// write hours
-			buffer[0] = Convert.ToByte(((Convert.ToInt32(this.ConvertToHours() / 10)) << 4) + +(this.ConvertToHours() % 10));
+			buffer[0] = Convert.ToByte(((this.ConvertToHours() / 10) << 4) + (this.ConvertToHours() % 10));
 
 			// write minutes
-			buffer[1] = Convert.ToByte(((Convert.ToInt32(this.ConvertToMinutes() / 10)) << 4) + +(this.ConvertToMinutes() % 10));
+			buffer[1] = Convert.ToByte(((this.ConvertToMinutes() / 10) << 4) + (this.ConvertToMinutes() % 10));
 
 			// write seconds
-			buffer[2] = Convert.ToByte(((Convert.ToInt32(this.ConvertToSeconds() / 10)) << 4) + +(this.ConvertToSeconds() % 10));
+			buffer[2] = Convert.ToByte(((this.ConvertToSeconds() / 10) << 4) + (this.ConvertToSeconds() % 10));
 
 			// write frames
-			buffer[3] = Convert.ToByte(((Convert.ToInt32(this.ConvertToFrames() / 10)) << 4) + (this.ConvertToFrames() % 10));
+			buffer[3] = Convert.ToByte(((this.ConvertToFrames() / 10) << 4) + (this.ConvertToFrames() % 10));
 
 			// return buffer
 			return buffer;
@@ -745,7 +745,7 @@ namespace DVDSwarm.Dvd
 		{
 			// Drop-frame numbering is not applied; fields are plain division of the count by the
 			// integer rate.
-			return Convert.ToInt32(_frames % _framerateValue);
+			return _frames % _framerateValue;
 		}
 
 		/// <summary>
@@ -756,7 +756,7 @@ namespace DVDSwarm.Dvd
 		{
 			// Reduced mod 100 so the display wraps after 99 hours rather than growing past two
 			// digits.
-			return Convert.ToInt32((_frames / (3600 * _framerateValue)) % 100);
+			return (_frames / (3600 * _framerateValue)) % 100;
 		}
 
 		/// <summary>
@@ -765,7 +765,7 @@ namespace DVDSwarm.Dvd
 		/// <returns>Minutes (0-59) value calculated for given total frames.</returns>
 		private int ConvertToMinutes()
 		{
-			return Convert.ToInt32((_frames / (60 * _framerateValue)) % 60);
+			return (_frames / (60 * _framerateValue)) % 60;
 		}
 
 		/// <summary>
@@ -774,7 +774,7 @@ namespace DVDSwarm.Dvd
 		/// <returns>Seconds (0-59) value calculated for given total frames.</returns>
 		private int ConvertToSeconds()
 		{
-			return Convert.ToInt32(_frames / _framerateValue) % 60;
+			return (_frames / _framerateValue) % 60;
 		}
 
 		/// <summary>

@@ -107,7 +107,7 @@ namespace DVDSwarm.Dvd
             }
 
             // Assign paramter.
-            _milliseconds = (Int32)totalMilliseconds;
+            _milliseconds = totalMilliseconds;
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace DVDSwarm.Dvd
             }
 
             // Add the paramter to this structure.
-            _milliseconds += (Int32)totalMilliseconds;
+            _milliseconds += totalMilliseconds;
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace DVDSwarm.Dvd
         {
             // Within the allowed range the hour is at most 99, so the modulus 100 leaves it
             // unchanged.
-            return Convert.ToInt32((_milliseconds / 3600000) % 100);
+            return (_milliseconds / 3600000) % 100;
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace DVDSwarm.Dvd
         /// </summary>
         private int ConvertToMilliseconds()
         {
-            return Convert.ToInt32((_milliseconds % 1000));
+            return _milliseconds % 1000;
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace DVDSwarm.Dvd
         /// </summary>
         private int ConvertToMinutes()
         {
-            return Convert.ToInt32((_milliseconds / 60000) % 60);
+            return (_milliseconds / 60000) % 60;
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace DVDSwarm.Dvd
         /// </summary>
         private int ConvertToSeconds()
         {
-            return Convert.ToInt32((_milliseconds / 1000) % 60);
+            return (_milliseconds / 1000) % 60;
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ namespace DVDSwarm.Dvd
         {
             // Checked int arithmetic: 1 h 2 m 3 s 4 ms gives 3,600,000 + 120,000 + 3,000 + 4 =
             // 3,723,004, and a total past the int range throws instead of wrapping.
-            return checked((Int32)(((hours) * 3600000) + ((minutes) * 60000) + ((seconds) * 1000) + (milliseconds)));
+            return checked(hours * 3600000 + minutes * 60000 + seconds * 1000 + milliseconds);
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace DVDSwarm.Dvd
             }
 
             // Subtract the paramter to this structure.
-            _milliseconds -= (Int32)totalMilliseconds;
+            _milliseconds -= totalMilliseconds;
 
             // Make sure this instance is not less than zero.
             if (_milliseconds < 0)
@@ -352,7 +352,7 @@ namespace DVDSwarm.Dvd
             // Inverse of the byte constructor. A valid instance never sets the top bit, so
             // round-tripping always succeeds.
             byte[] bytes = new byte[4];
-            bytes[0] = (byte)(_milliseconds);
+            bytes[0] = (byte)_milliseconds;
             bytes[1] = (byte)(_milliseconds >> 8);
             bytes[2] = (byte)(_milliseconds >> 16);
             bytes[3] = (byte)(_milliseconds >> 24);
@@ -541,7 +541,7 @@ namespace DVDSwarm.Dvd
         /// <summary>
         /// Gets the value of this instance expressed as the number of total hours.
         /// </summary>
-        public int TotalHours { get { return Convert.ToInt32(_milliseconds / 3600000); } }
+        public int TotalHours { get { return _milliseconds / 3600000; } }
 
         /// <summary>
         /// Gets the value of this instance expressed as the number of total milliseconds.
@@ -551,11 +551,11 @@ namespace DVDSwarm.Dvd
         /// <summary>
         /// Gets the value of this instance expressed as the number of total minutes.
         /// </summary>
-        public int TotalMinutes { get { return Convert.ToInt32(_milliseconds / 60000); } }
+        public int TotalMinutes { get { return _milliseconds / 60000; } }
 
         /// <summary>
         /// Gets the value of this instance expressed as the number of total seconds.
         /// </summary>
-        public int TotalSeconds { get { return Convert.ToInt32(_milliseconds / 1000); } }
+        public int TotalSeconds { get { return _milliseconds / 1000; } }
     }
 }
