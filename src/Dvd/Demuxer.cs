@@ -309,7 +309,7 @@ namespace DVDSwarm.Dvd
             }
 
             // Multiply in long: sector × 2048 goes past the int range for large discs.
-            long bytesPosition = sector * 2048;
+            long bytesPosition = sector * Utility.DvdSectorSize;
 
             if (bytesPosition < lengths[0])
             {
@@ -340,7 +340,7 @@ namespace DVDSwarm.Dvd
             }
 
             long vobId = 0;
-            long bytesPosition = sector * 2048;
+            long bytesPosition = sector * Utility.DvdSectorSize;
             long offset = 0;
 
             for (int i = 0; i < lengths.Count; i++)
@@ -416,7 +416,7 @@ namespace DVDSwarm.Dvd
                 }
             }
 
-            byte[] sectorBuffer = new byte[2048];
+            byte[] sectorBuffer = new byte[Utility.DvdSectorSize];
 
             int currentVobId = -1;
             long currentVobLength = 0;
@@ -488,11 +488,11 @@ namespace DVDSwarm.Dvd
                                 vob.Seek(currentVobOffset, SeekOrigin.Begin);
                             }
 
-                            long sectorBytesRead = vob.Read(sectorBuffer, 0, 2048);
+                            long sectorBytesRead = vob.Read(sectorBuffer, 0, Utility.DvdSectorSize);
                             currentVobOffset += sectorBytesRead;
 
                             // check if enough bytes are read in current sector
-                            if (sectorBytesRead != 2048)
+                            if (sectorBytesRead != Utility.DvdSectorSize)
                             {
                                 MessageBox.Show("Unexpected end of vob occurred.");
                                 return;

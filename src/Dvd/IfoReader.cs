@@ -185,8 +185,7 @@ namespace DVDSwarm.Dvd
 				return;
 			}
 			_titleSets = new TitleSet[videoTitleSetIfoFilenames.Length];
-			int i = 0;
-			for (; i < videoTitleSetVobFilenames.Length; i++)
+			for (int i = 0; i < videoTitleSetVobFilenames.Length; i++)
 			{
 				int titleSetId = Utility.GetVideoTitleSetID(videoTitleSetVobFilenames[i]);
 				if (_titleSets[titleSetId - 1] != null)
@@ -213,15 +212,14 @@ namespace DVDSwarm.Dvd
 				}
 			}
 
-			i = 0;
-			for (; i < videoTitleSetIfoFilenames.Length; i++)
+			for (int i = 0; i < videoTitleSetIfoFilenames.Length; i++)
 			{
 				ParseTitleSetIfo(videoTitleSetIfoFilenames[i]);
 			}
 
 			// A title set with only a menu VOB has no content to demux, so it is kept with no
 			// program chains.
-			for (i = 0; i < _titleSets.Length; i++)
+			for (int i = 0; i < _titleSets.Length; i++)
 			{
 				if (_titleSets[i] == null)
 				{
@@ -235,7 +233,7 @@ namespace DVDSwarm.Dvd
 			{
 				dvdVideoIfo.Seek(0x23L, System.IO.SeekOrigin.Begin);
 				titleSetsRegionBits = dvdVideoIfo.ReadByte();
-				for (i = 0; i < _regions.Length; i++)
+				for (int i = 0; i < _regions.Length; i++)
 				{
 					if (((titleSetsRegionBits >> i) & 1) == 0)
 					{
@@ -245,7 +243,7 @@ namespace DVDSwarm.Dvd
 
 				dvdVideoIfo.Seek(0xC4L, System.IO.SeekOrigin.Begin);
 				long dvdMenuTitlesTableOffset =
-					(dvdVideoIfo.ReadByte() * 16777216 + dvdVideoIfo.ReadByte() * 65536 + dvdVideoIfo.ReadByte() * 256 + dvdVideoIfo.ReadByte()) * 2048;
+					(dvdVideoIfo.ReadByte() * 16777216 + dvdVideoIfo.ReadByte() * 65536 + dvdVideoIfo.ReadByte() * 256 + dvdVideoIfo.ReadByte()) * Utility.DvdSectorSize;
 				dvdVideoIfo.Seek(dvdMenuTitlesTableOffset, System.IO.SeekOrigin.Begin);
 				int dvdMenuTitlesCount = dvdVideoIfo.ReadByte() * 256 + dvdVideoIfo.ReadByte();
 				dvdVideoIfo.Seek(6L, System.IO.SeekOrigin.Current);
@@ -255,7 +253,7 @@ namespace DVDSwarm.Dvd
 				int dvdMenuTitleSetId = 1;
 				int dvdMenuTitleProgramChainId = 1;
 
-				for (i = 0; i < dvdMenuTitlesCount; i++)
+				for (int i = 0; i < dvdMenuTitlesCount; i++)
 				{
 					if (dvdVideoIfo.Read(dvdMenuTitleInfo, 0, dvdMenuTitleInfo.Length) < dvdMenuTitleInfo.Length)
 					{
@@ -271,7 +269,7 @@ namespace DVDSwarm.Dvd
 			}
 
 			long maxProgramChainLength = 0;
-			for (i = 0; i < _titleSets.Length; i++)
+			for (int i = 0; i < _titleSets.Length; i++)
 			{
 				for (int j = 0; j < _titleSets[i].ProgramChains.Length; j++)
 				{
@@ -306,14 +304,13 @@ namespace DVDSwarm.Dvd
 			videoTitleSetIfo = System.IO.File.ReadAllBytes(filename);
 
 			TitleSet titleSet = _titleSets[titleSetId - 1];
-			titleSet.ProgramCainsTableOffset = videoTitleSetIfo[0xCC] * 16777216 + videoTitleSetIfo[0xCD] * 65536 + videoTitleSetIfo[0xCE] * 256 + videoTitleSetIfo[0xCF];
+			titleSet.ProgramChainsTableOffset = videoTitleSetIfo[0xCC] * 16777216 + videoTitleSetIfo[0xCD] * 65536 + videoTitleSetIfo[0xCE] * 256 + videoTitleSetIfo[0xCF];
 			titleSet.VideoAttributes = new byte[2] { videoTitleSetIfo[0x200], videoTitleSetIfo[0x201] };
 			titleSet.AudioStreams = new AudioStream[videoTitleSetIfo[0x202] * 256 + videoTitleSetIfo[0x203]];
 			byte[] audioAttributes;
 			byte[] audioChannels;
 
-			int j = 0;
-			for (; j < titleSet.AudioStreams.Length; j++)
+			for (int j = 0; j < titleSet.AudioStreams.Length; j++)
 			{
 				audioAttributes = new byte[0x8];
 				audioChannels = new byte[0x18];
@@ -327,53 +324,49 @@ namespace DVDSwarm.Dvd
 			titleSet.Subpictures = new Subpicture[videoTitleSetIfo[0x254] * 256 + videoTitleSetIfo[0x255]];
 			byte[] subpictureAttributes;
 
-			j = 0;
-			for (; j < titleSet.Subpictures.Length; j++)
+			for (int j = 0; j < titleSet.Subpictures.Length; j++)
 			{
 				subpictureAttributes = new byte[6];
 				Array.Copy(videoTitleSetIfo, 0x256 + j * subpictureAttributes.Length, subpictureAttributes, 0, subpictureAttributes.Length);
-				titleSet.Subpictures[j] = new Subpicture((j + 1), subpictureAttributes);
+				titleSet.Subpictures[j] = new Subpicture(j + 1, subpictureAttributes);
 				subpictureAttributes = null;
 			}
 
-			titleSet.ProgramChains = new ProgramChain[videoTitleSetIfo[titleSet.ProgramCainsTableOffset * 0x800] * 256 + videoTitleSetIfo[titleSet.ProgramCainsTableOffset * 0x800 + 1]];
+			titleSet.ProgramChains = new ProgramChain[videoTitleSetIfo[titleSet.ProgramChainsTableOffset * Utility.DvdSectorSize] * 256 + videoTitleSetIfo[titleSet.ProgramChainsTableOffset * Utility.DvdSectorSize + 1]];
 			byte[] programChainHeader;
 			byte[] programChainInfo;
 			byte[] cellInfo;
 			byte[] cellAtr;
 
-			j = 0;
-			for (; j < titleSet.ProgramChains.Length; j++)
+			for (int j = 0; j < titleSet.ProgramChains.Length; j++)
 			{
 
 				programChainHeader = new byte[4];
-				Array.Copy(videoTitleSetIfo, titleSet.ProgramCainsTableOffset * 0x800 + j * 8 + 12, programChainHeader, 0, programChainHeader.Length);
+				Array.Copy(videoTitleSetIfo, titleSet.ProgramChainsTableOffset * Utility.DvdSectorSize + j * 8 + 12, programChainHeader, 0, programChainHeader.Length);
 				int programChainOffset = programChainHeader[0] * 16777216 + programChainHeader[1] * 65536 + programChainHeader[2] * 256 + programChainHeader[3];
-				programChainOffset += titleSet.ProgramCainsTableOffset * 0x800;
+				programChainOffset += titleSet.ProgramChainsTableOffset * Utility.DvdSectorSize;
 
 				programChainInfo = new byte[6];
 				Array.Copy(videoTitleSetIfo, programChainOffset + 2, programChainInfo, 0, programChainInfo.Length);
-				titleSet.ProgramChains[j] = new ProgramChain((j + 1), titleSet, programChainInfo, videoTitleSetIfo[programChainOffset + 0xa3]);
+				titleSet.ProgramChains[j] = new ProgramChain(j + 1, titleSet, programChainInfo, videoTitleSetIfo[programChainOffset + 0xa3]);
 				programChainInfo = null;
 
 				titleSet.ProgramChains[j].AudioStreamRefs = new AudioStreamRef[titleSet.AudioStreams.Length];
 
-				int k = 0;
-				for (; k < titleSet.ProgramChains[j].AudioStreamRefs.Length; k++)
+				for (int k = 0; k < titleSet.ProgramChains[j].AudioStreamRefs.Length; k++)
 				{
 					int streamRef = videoTitleSetIfo[programChainOffset + 0xC + 2 * k];
 					if ((streamRef & 0x07) < titleSet.AudioStreams.Length)
 					{
 						titleSet.ProgramChains[j].AudioStreamRefs[k] = new AudioStreamRef(k,
 							Utility.AudioStreamCodingModePrefixes[titleSet.AudioStreams[k].CodingModeValue] + (streamRef & 0x07),
-							((streamRef >> 7) & 0x01) == 0x01 ? true : false);
+							((streamRef >> 7) & 0x01) == 0x01);
 					}
 				}
 
 				titleSet.ProgramChains[j].SubpictureRefs = new SubpictureStreamRef[titleSet.Subpictures.Length];
 
-				k = 0;
-				for (; k < titleSet.ProgramChains[j].SubpictureRefs.Length; k++)
+				for (int k = 0; k < titleSet.ProgramChains[j].SubpictureRefs.Length; k++)
 				{
 					subpictureAttributes = new byte[4];
 					Array.Copy(videoTitleSetIfo, programChainOffset + 0x1C + subpictureAttributes.Length * k, subpictureAttributes, 0, subpictureAttributes.Length);
@@ -381,8 +374,7 @@ namespace DVDSwarm.Dvd
 					subpictureAttributes = null;
 				}
 
-				k = 0;
-				for (; k < titleSet.ProgramChains[j].Cells.Length; k++)
+				for (int k = 0; k < titleSet.ProgramChains[j].Cells.Length; k++)
 				{
 					cellInfo = new byte[24];
 					cellAtr = new byte[4];
@@ -395,8 +387,7 @@ namespace DVDSwarm.Dvd
 					cellAtr = null;
 				}
 
-				k = 0;
-				for (; k < titleSet.ProgramChains[j].Programs.Length; k++)
+				for (int k = 0; k < titleSet.ProgramChains[j].Programs.Length; k++)
 				{
 					titleSet.ProgramChains[j].Programs[k] = new Program(k + 1);
 					titleSet.ProgramChains[j].Programs[k].StartCell = videoTitleSetIfo[programChainOffset + videoTitleSetIfo[programChainOffset + 0xE6] * 256 + videoTitleSetIfo[programChainOffset + 0xE7] + k];

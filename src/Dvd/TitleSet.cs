@@ -103,10 +103,10 @@ namespace DVDSwarm.Dvd
         /// <summary>
         /// Gets/Sets the offset in file for the program chains table of TitleSet.
         /// </summary>
-        public Int32 ProgramCainsTableOffset
+        public Int32 ProgramChainsTableOffset
         {
-            get { return this._programCainsTableOffset; }
-            internal set { this._programCainsTableOffset = value; }
+            get { return this._programChainsTableOffset; }
+            internal set { this._programChainsTableOffset = value; }
         }
         /// <summary>
         /// Gets/Sets the Subpictures associated with the TitleSet.
@@ -318,7 +318,7 @@ namespace DVDSwarm.Dvd
         private Int64 _length = 0;
         private Int32 _parts = 0;
         private ProgramChain[] _programChains = null;
-        private Int32 _programCainsTableOffset = 0;
+        private Int32 _programChainsTableOffset = 0;
         private Subpicture[] _subpictures = null;
         private VideoAspectRatio _videoAspectRatio = VideoAspectRatio.Aspect_Unknown;
         private String _videoBitrate = String.Empty;

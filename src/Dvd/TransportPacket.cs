@@ -119,7 +119,7 @@ namespace DVDSwarm.Dvd
             if (buffer == null)
 				throw new ArgumentNullException("buffer");
 
-            if (buffer.Length != 2048)
+            if (buffer.Length != Utility.DvdSectorSize)
                 throw new ArgumentOutOfRangeException("buffer Length must be 2048 bytes.");
 
             _buffer = buffer;
@@ -267,16 +267,16 @@ namespace DVDSwarm.Dvd
                 int timestamp = Convert.ToInt32(PresentationTimeStamp - _timeStampOffset);
                 // Each subtitle packet with a PTS is prefixed by "SP", then the timestamp as 4
                 // little-endian bytes, then 4 zero bytes.
-                output.WriteByte((byte) 0x53); // S
-                output.WriteByte((byte) 0x50); // P
+                output.WriteByte(0x53); // S
+                output.WriteByte(0x50); // P
                 output.WriteByte((byte) (timestamp & 0xFF));
                 output.WriteByte((byte) ((timestamp >> 8) & 0xFF));
                 output.WriteByte((byte) ((timestamp >> 16) & 0xFF));
                 output.WriteByte((byte) ((timestamp >> 24) & 0xFF));
-                output.WriteByte((byte) 0x00);
-                output.WriteByte((byte) 0x00);
-                output.WriteByte((byte) 0x00);
-                output.WriteByte((byte) 0x00);
+                output.WriteByte(0x00);
+                output.WriteByte(0x00);
+                output.WriteByte(0x00);
+                output.WriteByte(0x00);
             }
 
             // All packets
