@@ -1,5 +1,4 @@
 using System;
-using DVDSwarm.Dvd;
 namespace DVDSwarm.Dvd {
     public sealed class Cell {
         /// <summary>
@@ -86,24 +85,24 @@ namespace DVDSwarm.Dvd {
         /// Initializes a new instance of the Cell Class.
         /// </summary>
         /// <param name="bytes">Program chain bytes.</param>
-        /// <param name="bytes2">Cell bytes.</param>
+        /// <param name="cellPosition">Cell position bytes.</param>
         /// <exception cref="System.ArgumentNullException" />
         /// <exception cref="System.ArgumentException" />
-        public Cell(byte[] bytes, byte[] bytes2) {
-            // Both arrays are required: bytes is a 24-byte program chain cell entry and bytes2 is
+        public Cell(byte[] bytes, byte[] cellPosition) {
+            // Both arrays are required: bytes is a 24-byte program chain cell entry and cellPosition is
             // a 4-byte cell position entry. A null or wrongly sized array throws before any field
             // is set.
             if (bytes == null) {
                 throw new ArgumentNullException("bytes");
             }
-            if (bytes2 == null) {
-                throw new ArgumentNullException("bytes2");
+            if (cellPosition == null) {
+                throw new ArgumentNullException("cellPosition");
             }
             if (bytes.Length != 24) {
                 throw new ArgumentException("bytes length must be 24 bytes.");
             }
-            if (bytes2.Length != 4) {
-                throw new ArgumentException("bytes2 length must be four bytes.");
+            if (cellPosition.Length != 4) {
+                throw new ArgumentException("cellPosition length must be four bytes.");
             }
             // The top two bits of byte 7 pick the frame rate name, an index from 0 to 3.
             this._framerate = Utility.ProgramChainFramerateNames[bytes[7] >> 6 & 0x3];
@@ -127,9 +126,9 @@ namespace DVDSwarm.Dvd {
             // BigMul multiplies in 64 bits so a large sector count cannot overflow int; the sector
             // size comes from Utility.
             this._length = Math.BigMul(this._sectorCount, Utility.DvdSectorSize);
-            // The video object id is big-endian in the first two bytes; bytes2[2] is never read.
-            this._vobID = bytes2[0] * 0x100 + bytes2[1];
-            this._id = bytes2[3];
+            // The video object id is big-endian in the first two bytes; cellPosition[2] is never read.
+            this._vobID = cellPosition[0] * 0x100 + cellPosition[1];
+            this._id = cellPosition[3];
         }
     }
 }

@@ -336,7 +336,7 @@ namespace DVDSwarm.Dvd
 			byte[] programChainHeader;
 			byte[] programChainInfo;
 			byte[] cellInfo;
-			byte[] cellAtr;
+			byte[] cellPosition;
 
 			for (int j = 0; j < titleSet.ProgramChains.Length; j++)
 			{
@@ -377,14 +377,14 @@ namespace DVDSwarm.Dvd
 				for (int k = 0; k < titleSet.ProgramChains[j].Cells.Length; k++)
 				{
 					cellInfo = new byte[24];
-					cellAtr = new byte[4];
+					cellPosition = new byte[4];
 
 					Array.Copy(videoTitleSetIfo, programChainOffset + videoTitleSetIfo[programChainOffset + 0xE8] * 256 + videoTitleSetIfo[programChainOffset + 0xE9] + cellInfo.Length * k, cellInfo, 0, cellInfo.Length);
-					Array.Copy(videoTitleSetIfo, programChainOffset + videoTitleSetIfo[programChainOffset + 0xEA] * 256 + videoTitleSetIfo[programChainOffset + 0xEB] + cellAtr.Length * k, cellAtr, 0, cellAtr.Length);
+					Array.Copy(videoTitleSetIfo, programChainOffset + videoTitleSetIfo[programChainOffset + 0xEA] * 256 + videoTitleSetIfo[programChainOffset + 0xEB] + cellPosition.Length * k, cellPosition, 0, cellPosition.Length);
 
-					titleSet.ProgramChains[j].Cells[k] = new Cell(cellInfo, cellAtr);
+					titleSet.ProgramChains[j].Cells[k] = new Cell(cellInfo, cellPosition);
 					cellInfo = null;
-					cellAtr = null;
+					cellPosition = null;
 				}
 
 				for (int k = 0; k < titleSet.ProgramChains[j].Programs.Length; k++)
