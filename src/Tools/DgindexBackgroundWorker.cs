@@ -341,8 +341,8 @@ namespace DVDSwarm.Tools
 				return false;
 			}
 
-			bool done_d2v = false;
-			bool done_log = false;
+			bool d2vIsFinished = false;
+			bool logIsFinished = false;
 			bool isFinished = false;
 			string[] lines;
 
@@ -355,20 +355,20 @@ namespace DVDSwarm.Tools
 					// This must match the whole line exactly. Extra spaces make it miss.
 					if (lines[i] == "Remain: FINISH")
 					{
-						done_log = true;
+						logIsFinished = true;
 						break;
 					}
 				}
 			}
 			catch (IOException)
 			{
-				done_log = false;
+				logIsFinished = false;
 			}
 
 			try
 			{
 				// In preview the d2v is not required. A missing file throws FileNotFoundException,
-				// which is an IOException, so done_d2v just stays false. A read that fails while
+				// which is an IOException, so d2vIsFinished just stays false. A read that fails while
 				// the file is in use counts as not done, and the next poll tries again.
 				lines = File.ReadAllLines(Path.ChangeExtension(_sourceFilename, "d2v"));
 
@@ -376,22 +376,22 @@ namespace DVDSwarm.Tools
 				{
 					if (lines[i].StartsWith("FINISHED"))
 					{
-						done_d2v = true;
+						d2vIsFinished = true;
 						break;
 					}
 				}
 			}
 			catch (IOException)
 			{
-				done_d2v = false;
+				d2vIsFinished = false;
 			}
 
-			if (_isPreview && done_log)
+			if (_isPreview && logIsFinished)
 			{
 				isFinished = true;
 			}
 
-			if (!_isPreview && done_log && done_d2v)
+			if (!_isPreview && logIsFinished && d2vIsFinished)
 			{
 				isFinished = true;
 			}
