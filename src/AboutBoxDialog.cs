@@ -10,7 +10,7 @@ namespace DVDSwarm
 		{
 			InitializeComponent();
 
-			base.Icon = DVDSwarm.Properties.Resources.App;
+			this.Icon = DVDSwarm.Properties.Resources.App;
 
 			// Uses the title attribute, or the executable's name when that attribute is missing or
 			// empty.

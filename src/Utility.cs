@@ -75,7 +75,7 @@ namespace DVDSwarm
 
         #endregion
 
-        #region Utility Damper
+        #region Static Methods
 
         /// <summary>
         /// Adds documented audio tracks sharing a base filename to the job.
@@ -2253,7 +2253,7 @@ namespace DVDSwarm
         }
         #endregion
 
-        #region Construction Damper
+        #region Static Constructor
 
         /// <summary>
         /// Initializes static members of the <see cref="DVDSwarm.Utility"/> class.
