@@ -63,20 +63,20 @@ namespace DVDSwarm.Tools.Flac {
       }
       else {
         // Get the output.
-        int noutput = arguments.IndexOf('"');
+        int openingQuote = arguments.IndexOf('"');
         // Stays -1 when no closing quote exists, which also leaves output empty and skips the
         // source search.
-        int nfinaloutput = -1;
+        int closingQuote = -1;
 
         // Get output...
-        if (noutput != -1) {
+        if (openingQuote != -1) {
           // Searching from just past the opening quote finds the matching closing quote.
-          nfinaloutput = arguments.IndexOf('"', noutput + 1);
-          if (nfinaloutput != -1) {
+          closingQuote = arguments.IndexOf('"', openingQuote + 1);
+          if (closingQuote != -1) {
             // Length excludes both quotes; for "ab" at indices 0 and 3, this takes 2 characters
             // from index 1.
-            output = arguments.Substring(noutput + 1,
-                                            nfinaloutput - noutput - 1);
+            output = arguments.Substring(openingQuote + 1,
+                                            closingQuote - openingQuote - 1);
           }
         }
 
@@ -84,12 +84,12 @@ namespace DVDSwarm.Tools.Flac {
         if (!string.IsNullOrEmpty(output)) {
           // The next quoted pair after the output's closing quote is taken as the source; an empty
           // output means no source is read.
-          noutput = arguments.IndexOf('"', nfinaloutput + 1);
-          if (noutput != -1) {
-            nfinaloutput = arguments.IndexOf('"', noutput + 1);
-            if (nfinaloutput != -1) {
-              source = arguments.Substring(noutput + 1,
-                                              nfinaloutput - noutput - 1);
+          openingQuote = arguments.IndexOf('"', closingQuote + 1);
+          if (openingQuote != -1) {
+            closingQuote = arguments.IndexOf('"', openingQuote + 1);
+            if (closingQuote != -1) {
+              source = arguments.Substring(openingQuote + 1,
+                                              closingQuote - openingQuote - 1);
             }
           }
         }
